@@ -1,0 +1,12 @@
+namespace Evtetix.Cvb.Forms
+{
+  /// <summary>
+  /// An empty class whose only role is to carry namespace-level documentation.
+  /// </summary>
+  internal class NamespaceDoc
+  {
+    public NamespaceDoc()
+    {
+    }
+  }
+}
