@@ -168,6 +168,11 @@ namespace CVDIGIOLib
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(-552)]
         public virtual extern void AboutBox();
+
+        public virtual extern event _DCVdigIOEvents_CVCErrorEventHandler CVCError;
+        public virtual extern event _DCVdigIOEvents_ImageUpdatedEventHandler ImageUpdated;
+        public virtual extern event _DCVdigIOEvents_ListenerEventHandler Listener;
+        public virtual extern event _DCVdigIOEvents_TogglerEventHandler Toggler;
     }
 
     /// <summary>

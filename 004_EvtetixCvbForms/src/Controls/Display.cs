@@ -24,6 +24,7 @@ namespace Evtetix.Cvb.Forms.Controls
 
     using Properties;
     using Runtime.InteropServices;
+    using Image = Evtetix.Cvb.Image;
 
     /// <summary>
     /// Main Display Control for Cvb .NET
@@ -137,7 +138,7 @@ namespace Evtetix.Cvb.Forms.Controls
             // Reading Handle here forces the window to be created, so the native display can bind
             // to it and post its update message to it.
             Trace.Assert(DisplayLib.SetDisplayWindow(this.handle_.NativeHandle, this.Handle), Messages.ImplementationError);
-            Trace.Assert(DisplayLib.SetDisplayUpdateMessage(this.handle_.NativeHandle, (uint)DisplayWin32Message.WM_UPDATE), Messages.ImplementationError);
+            Trace.Assert(DisplayLib.SetDisplayUpdateMessage(this.handle_.NativeHandle, (int)DisplayWin32Message.WM_UPDATE), Messages.ImplementationError);
 
             // ApplyDefaults runs after the native handle exists, because every setter it calls
             // forwards to the native display.
@@ -850,7 +851,7 @@ namespace Evtetix.Cvb.Forms.Controls
         }
 
         /// <summary>
-        /// Get or set the <see cref="Evtetix.Cvb.Forms.Controls.Image"/> that is currently being displayed
+        /// Get or set the <see cref="Evtetix.Cvb.Image"/> that is currently being displayed
         /// </summary>
         [Browsable(false)]
         public Image Image
@@ -957,7 +958,7 @@ namespace Evtetix.Cvb.Forms.Controls
                 case MouseWheelMode.None: // Nothing to do
                     break;
                 case MouseWheelMode.Zoom: // pass along the event and let native display handle zoom
-                    this.HandleMouseWheelZoom(pos, delta, (keyState & (int) WindowMessageKeys.MK_CONTROL) != 0);
+                    this.HandleMouseWheelZoom(pos, delta, (keyState & (int) MouseKeyStateMasks.MK_CONTROL) != 0);
                     break;
             }
         }
@@ -1431,9 +1432,9 @@ namespace Evtetix.Cvb.Forms.Controls
         {
             var forwardMessageToDisplay = false;
 
-            switch ((WindowMessageId)m.Msg)
+            switch ((Win32Message)m.Msg)
             {
-                case WindowMessageId.WM_MOUSEMOVE:
+                case Win32Message.WM_MOUSEMOVE:
                     this.dragLocationNow_ = LParamToPoint(m.LParam);
                     // In MouseOver style the status line is shown only while the cursor is within
                     // StatusLineExtent pixels of the bottom edge. Example: with a height of 146, Y
@@ -1449,28 +1450,28 @@ namespace Evtetix.Cvb.Forms.Controls
                     forwardMessageToDisplay = true;
                     break;
 
-                case WindowMessageId.WM_LBUTTONDOWN:
+                case Win32Message.WM_LBUTTONDOWN:
                     this.dragStartLocation_ = LParamToPoint(m.LParam);
                     forwardMessageToDisplay = true;
                     break;
 
-                case WindowMessageId.WM_SIZE: // any change in window size will also change pan area
+                case Win32Message.WM_SIZE: // any change in window size will also change pan area
                     // sync the mousewheel controls current zoom level to the panorama factor
                     this.mouseWheelZoomController_.CalculateZoomFactorTable(this.PanoramaZoomFactor);
                     forwardMessageToDisplay = true;
                     break;
 
-                case WindowMessageId.WM_PAINT:
-                case WindowMessageId.WM_TIMER:
-                case WindowMessageId.WM_HSCROLL:
-                case WindowMessageId.WM_VSCROLL:
-                case WindowMessageId.WM_LBUTTONUP:
-                case WindowMessageId.WM_RBUTTONDOWN:
-                case WindowMessageId.WM_RBUTTONUP:
+                case Win32Message.WM_PAINT:
+                case Win32Message.WM_TIMER:
+                case Win32Message.WM_HSCROLL:
+                case Win32Message.WM_VSCROLL:
+                case Win32Message.WM_LBUTTONUP:
+                case Win32Message.WM_RBUTTONDOWN:
+                case Win32Message.WM_RBUTTONUP:
                     forwardMessageToDisplay = true;
                     break;
 
-                case WindowMessageId.WM_MOUSEWHEEL:
+                case Win32Message.WM_MOUSEWHEEL:
                     // WM_MOUSEWHEEL packs the wheel delta in the high word of WParam and the key
                     // state in the low word; both are cast to short so a negative delta (wheel
                     // turned towards the user) keeps its sign. The message is handled here only
@@ -1478,7 +1479,7 @@ namespace Evtetix.Cvb.Forms.Controls
                     this.HandleMouseWheel(LParamToPoint(m.LParam), (short) ((m.WParam.ToInt64() & 0xFFFF0000) >> 16), (short) (m.WParam.ToInt64() & 0xFFFF));
                     break;
 
-                case (WindowMessageId)DisplayWin32Message.WM_UPDATE:
+                case (Win32Message)DisplayWin32Message.WM_UPDATE:
                     this.WndProcDisplay(ref m);
                     // The update message comes from the native display itself. Forwarding it back
                     // would feed it its own notification.

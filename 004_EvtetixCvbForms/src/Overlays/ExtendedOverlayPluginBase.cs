@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Runtime.InteropServices;
 using Evtetix.Cvb.Aux.Overlays;
+using Evtetix.Cvb.Forms.Controls;
 
 namespace Evtetix.Cvb.Forms.Overlays
 {
