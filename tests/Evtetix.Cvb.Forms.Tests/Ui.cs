@@ -1,0 +1,86 @@
+using System;
+using System.Drawing;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using Evtetix.Cvb.Forms.Controls;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Evtetix.Cvb.Forms.Tests
+{
+    /// <summary>A shown form with a 200 x 150 display on it, under Xvfb.</summary>
+    internal sealed class DisplayForm : IDisposable
+    {
+        public readonly Form Form = new Form { ClientSize = new Size(300, 200), StartPosition = FormStartPosition.Manual, Location = new Point(10, 10) };
+        public readonly Display Display = new Display { Location = Point.Empty, Size = new Size(200, 150) };
+
+        public DisplayForm(Image image = null)
+        {
+            Form.Controls.Add(Display);
+            Form.Show();
+            Ui.Pump();
+            if (image != null)
+                Display.Image = image;
+        }
+
+        public IntPtr Native => Renderer.DisplayFromWindowStandIn(Display.Handle);
+
+        /// <summary>Delivers the display renderer's update notification (WM_UPDATE) as the renderer posts it.</summary>
+        public void Notify(int wParam, IntPtr lParam)
+        {
+            var m = Message.Create(Display.Handle, 0x507, (IntPtr)wParam, lParam);
+            typeof(Display).GetMethod("WndProc", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(Display, new object[] { m });
+        }
+
+        /// <summary>Delivers a block as lParam of the update notification.</summary>
+        public void Notify<T>(int wParam, T block) where T : struct
+        {
+            var ptr = Marshal.AllocHGlobal(Marshal.SizeOf<T>());
+            try
+            {
+                Marshal.StructureToPtr(block, ptr, false);
+                Notify(wParam, ptr);
+            }
+            finally { Marshal.FreeHGlobal(ptr); }
+        }
+
+        public void Dispose()
+        {
+            Form.Dispose();
+            Ui.Pump();
+        }
+    }
+
+    internal static class Ui
+    {
+        public static void Pump()
+        {
+            for (var i = 0; i < 5; ++i)
+                Application.DoEvents();
+        }
+    }
+
+    /// <summary>The display renderer stand-in's own entry points, where a user would act with the mouse.</summary>
+    internal static class Renderer
+    {
+        [DllImport("CVCDisp")]
+        public static extern IntPtr DisplayFromWindowStandIn(IntPtr window);
+
+        [DllImport("CVCDisp")]
+        public static extern IntPtr GetDisplayStatusTextStandIn(IntPtr display);
+
+        [DllImport("CVCDisp")]
+        public static extern double GetDisplaySettingStandIn(IntPtr display, [MarshalAs(UnmanagedType.LPStr)] string name);
+
+        [DllImport("CVCDisp")]
+        public static extern bool MoveDisplayObjectVertexStandIn(IntPtr display, int id, int index, int x, int y, bool dragging);
+
+        [DllImport("CVCDisp")]
+        public static extern bool DisplayObjectPosition(IntPtr display, int id, int index, out int x, out int y);
+
+        [DllImport("CVCDisp")]
+        public static extern bool GetDisplayUserObjectNumVertices(IntPtr display, int id, out int count);
+    }
+}
