@@ -23,29 +23,17 @@ int SendMessage(void *window, unsigned int message, uintptr_t wParam, intptr_t l
   return message == WM_SETREDRAW ? 0 : -1;
 }
 
-/* The window under a screen point. Mono puts each control's client window into an outer window
- * that is the control's handle; a client window that fills its parent exactly stands for it. */
+/* The deepest window under a screen point. */
 void *WindowFromPoint(POINT point)
 {
   Display *dpy = connection();
-  Window root, from, child, parent, *children;
-  int x, y, px = point.x, py = point.y;
-  unsigned int n, w, h, pw, ph, border, depth;
+  Window root, from, child;
+  int px, py;
   if (!dpy) return 0;
   root = from = DefaultRootWindow(dpy);
-  for (;;) {
-    if (!XTranslateCoordinates(dpy, root, from, point.x, point.y, &px, &py, &child) || !child) break;
+  while (XTranslateCoordinates(dpy, root, from, point.x, point.y, &px, &py, &child) && child)
     from = child;
-  }
-  if (from == root) return 0;
-  if (XQueryTree(dpy, from, &root, &parent, &children, &n)) {
-    if (children) XFree(children);
-    if (parent != root && XGetGeometry(dpy, from, &root, &x, &y, &w, &h, &border, &depth) &&
-        XGetGeometry(dpy, parent, &root, &px, &py, &pw, &ph, &border, &depth) &&
-        x == 0 && y == 0 && w == pw && h == ph)
-      from = parent;
-  }
-  return (void *)from;
+  return from == root ? 0 : (void *)from;
 }
 
 /* Moves and sizes an X11 window; the flags keep position (2) and stacking order (4). */
