@@ -151,6 +151,7 @@ namespace Evtetix.Cvb
   public static class ImgLib
   {
     private const string ClipboardFormat = "cf_MIO";
+    private static readonly System.Collections.Generic.HashSet<IntPtr> pixelLists_ = new System.Collections.Generic.HashSet<IntPtr>();
 
     public static IntPtr CreatePixelList(int dimension)
     {
@@ -159,6 +160,7 @@ namespace Evtetix.Cvb
       Marshal.WriteInt32(list, 4, 0);
       Marshal.WriteInt32(list, 8, 0);
       Marshal.WriteIntPtr(list, 16, IntPtr.Zero);
+      lock (pixelLists_) pixelLists_.Add(list);
       return list;
     }
 
@@ -188,6 +190,20 @@ namespace Evtetix.Cvb
       return true;
     }
 
+    /// <summary>The points of a live pixel list; null for anything else.</summary>
+    internal static System.Drawing.Point[] PixelListPoints(IntPtr list)
+    {
+      lock (pixelLists_)
+        if (!pixelLists_.Contains(list)) return null;
+      int dim = Marshal.ReadInt32(list, 0), count = PixelListCount(list);
+      var values = new double[count * dim];
+      if (count > 0) Marshal.Copy(Marshal.ReadIntPtr(list, 16), values, 0, values.Length);
+      var points = new System.Drawing.Point[count];
+      for (var i = 0; i < count; ++i)
+        points[i] = new System.Drawing.Point((int)values[i * dim], (int)values[i * dim + 1]);
+      return points;
+    }
+
     public static bool RemoveAllPixels(IntPtr list)
     {
       Marshal.WriteInt32(list, 4, 0);
@@ -196,7 +212,8 @@ namespace Evtetix.Cvb
 
     public static bool ReleaseObject(ref IntPtr obj)
     {
-      if (obj == IntPtr.Zero) return false;
+      lock (pixelLists_)
+        if (!pixelLists_.Remove(obj)) return false;
       var data = Marshal.ReadIntPtr(obj, 16);
       if (data != IntPtr.Zero) Marshal.FreeHGlobal(data);
       Marshal.FreeHGlobal(obj);

@@ -39,6 +39,9 @@ namespace Evtetix.Cvb.Aux.Overlays
     public OverlayPluginWrapper(Guid plugin, IntPtr display, string text, bool canDrag, bool xorPaint, int displayID,
       int colorRef, bool filled, Point[] vertices, IntPtr pluginData)
     {
+      // A plugin without vertices of its own draws the pixel list that its data block starts with.
+      if (vertices.Length == 0 && pluginData != IntPtr.Zero)
+        vertices = ImgLib.PixelListPoints(Marshal.ReadIntPtr(pluginData)) ?? vertices;
       if (!RendererStandIn.AddDisplayObjectStandIn(display, displayID, plugin.ToString(), text, canDrag, colorRef, filled, vertices.Length, vertices))
         throw new InvalidOperationException("display object " + displayID + " could not be created");
       display_ = display;

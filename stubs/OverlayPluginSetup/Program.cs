@@ -9,7 +9,7 @@ using System.Text;
 using Microsoft.Win32;
 using Evtetix.Cvb.Forms.Overlays;
 
-internal static class Program
+public static class OverlayPluginSetup
 {
     // Plugin name and the number of vertices that the overlay's constructor passes.
     private static readonly (string Name, int Vertices)[] Plugins =
@@ -22,7 +22,15 @@ internal static class Program
 
     private static int Main()
     {
-        using (var key = Registry.LocalMachine.CreateSubKey(KeyPathOfOverlayDictionary()))
+        Register(Registry.LocalMachine);
+        Console.WriteLine($"registered {Plugins.Length} overlay plugins");
+        return 0;
+    }
+
+    /// <summary>Registers every plugin below <paramref name="root"/>, in the key that OverlayDictionary reads.</summary>
+    public static void Register(RegistryKey root)
+    {
+        using (var key = root.CreateSubKey(KeyPathOfOverlayDictionary()))
         {
             foreach (var (name, vertices) in Plugins)
             {
@@ -36,12 +44,10 @@ internal static class Program
                 }
             }
         }
-        Console.WriteLine($"registered {Plugins.Length} overlay plugins");
-        return 0;
     }
 
     /// <summary>The first string constant that OverlayDictionary's registry reader loads: the key it opens.</summary>
-    private static string KeyPathOfOverlayDictionary()
+    public static string KeyPathOfOverlayDictionary()
     {
         var method = typeof(OverlayDictionary).GetMethod("BuildDictionaryFromRegistry", BindingFlags.NonPublic | BindingFlags.Static);
         var il = method.GetMethodBody().GetILAsByteArray();
