@@ -58,81 +58,93 @@ namespace Evtetix.Cvb.Forms.Tests
         [Fact]
         public void VisibleItemsFollowNodeMapAndMaxVisibility()
         {
-            using (var map = Map())
-            using (var f = new GridForm(map))
+            Ui.Run(() =>
             {
-                Assert.Equal(new[] { "Width", "Height" }, Names(f.Grid));
-                f.Grid.MaxVisibility = MaxVisibility.Guru;
-                Assert.Equal(new[] { "Width", "Gain", "Debug", "Height" }, Names(f.Grid));
-                Assert.Same(map["Gain"], f.Grid.VisibleItems[1]);
-                f.Grid.NodeMap = null;
-                Assert.Empty(f.Grid.VisibleItems);
-                using (var other = new NodeMap(new[] { new Node("Exposure", Visibility.Beginner) }))
+                using (var map = Map())
+                using (var f = new GridForm(map))
                 {
-                    f.Grid.NodeMap = other;
-                    Assert.Equal(new[] { "Exposure" }, Names(f.Grid));
+                    Assert.Equal(new[] { "Width", "Height" }, Names(f.Grid));
+                    f.Grid.MaxVisibility = MaxVisibility.Guru;
+                    Assert.Equal(new[] { "Width", "Gain", "Debug", "Height" }, Names(f.Grid));
+                    Assert.Same(map["Gain"], f.Grid.VisibleItems[1]);
+                    f.Grid.NodeMap = null;
+                    Assert.Empty(f.Grid.VisibleItems);
+                    using (var other = new NodeMap(new[] { new Node("Exposure", Visibility.Beginner) }))
+                    {
+                        f.Grid.NodeMap = other;
+                        Assert.Equal(new[] { "Exposure" }, Names(f.Grid));
+                    }
                 }
-            }
+            });
         }
 
         [Fact]
         public void SelectionIsKeptAndAnnounced()
         {
-            using (var map = Map())
-            using (var f = new GridForm(map))
+            Ui.Run(() =>
             {
-                var changes = 0;
-                f.Grid.SelectionChanged += (s, e) => ++changes;
-                f.Grid.SelectedIndex = 1;
-                Assert.Equal("Height", f.Grid.SelectedItem.Name);
-                f.Grid.SelectedItem = map["Width"];
-                Assert.Equal(0, f.Grid.SelectedIndex);
-                Assert.Equal(2, changes);
-                Assert.Throws<ArgumentOutOfRangeException>(() => f.Grid.SelectedItem = map["Gain"]);
-                f.Grid.SelectedItem = null;
-                Assert.Equal(-1, f.Grid.SelectedIndex);
-                Assert.Null(f.Grid.SelectedItem);
-                Assert.Equal(3, changes);
-            }
+                using (var map = Map())
+                using (var f = new GridForm(map))
+                {
+                    var changes = 0;
+                    f.Grid.SelectionChanged += (s, e) => ++changes;
+                    f.Grid.SelectedIndex = 1;
+                    Assert.Equal("Height", f.Grid.SelectedItem.Name);
+                    f.Grid.SelectedItem = map["Width"];
+                    Assert.Equal(0, f.Grid.SelectedIndex);
+                    Assert.Equal(2, changes);
+                    Assert.Throws<ArgumentOutOfRangeException>(() => f.Grid.SelectedItem = map["Gain"]);
+                    f.Grid.SelectedItem = null;
+                    Assert.Equal(-1, f.Grid.SelectedIndex);
+                    Assert.Null(f.Grid.SelectedItem);
+                    Assert.Equal(3, changes);
+                }
+            });
         }
 
         [Fact]
         public void SettingsSizeAndSplitterReachTheGrid()
         {
-            using (var map = Map())
-            using (var f = new GridForm(map))
+            Ui.Run(() =>
             {
-                var line = TextRenderer.MeasureText("Mq", f.Grid.Font).Height;
-                Assert.Equal((1, 150 - 4 * line, 200, 150), f.State);
-                f.Grid.PollingEnabled = false;
-                f.Grid.Size = new Size(120, 90);
-                Ui.Pump();
-                Assert.Equal((0, 120, 90), (f.State.Polling, f.State.Width, f.State.Height));
+                using (var map = Map())
+                using (var f = new GridForm(map))
+                {
+                    var line = TextRenderer.MeasureText("Mq", f.Grid.Font).Height;
+                    Assert.Equal((1, 150 - 4 * line, 200, 150), f.State);
+                    f.Grid.PollingEnabled = false;
+                    f.Grid.Size = new Size(120, 90);
+                    Ui.Pump();
+                    Assert.Equal((0, 120, 90), (f.State.Polling, f.State.Width, f.State.Height));
 
-                map.Dispose();
-                Assert.Throws<ObjectDisposedException>(() => f.Grid.NodeMap = map);
-            }
+                    map.Dispose();
+                    Assert.Throws<ObjectDisposedException>(() => f.Grid.NodeMap = map);
+                }
+            });
         }
 
         [Fact]
         public void GridThatIsNotRealisedKeepsItsSettingsUntilItIs()
         {
-            using (var map = Map())
+            Ui.Run(() =>
             {
-                var grid = new GenApiGrid { NodeMap = map, MaxVisibility = MaxVisibility.Expert, PollingEnabled = false };
-                Assert.Empty(grid.VisibleItems);
-                Assert.Equal(-1, grid.SelectedIndex);
-                grid.SelectedIndex = -1;
-                Assert.Throws<InvalidOperationException>(() => grid.SelectedIndex = 0);
-
-                using (var f = new GridForm())
+                using (var map = Map())
                 {
-                    f.Form.Controls.Add(grid);
-                    Ui.Pump();
-                    Assert.Equal(new[] { "Width", "Gain", "Height" }, Names(grid));
-                    Assert.False(grid.PollingEnabled);
+                    var grid = new GenApiGrid { NodeMap = map, MaxVisibility = MaxVisibility.Expert, PollingEnabled = false };
+                    Assert.Empty(grid.VisibleItems);
+                    Assert.Equal(-1, grid.SelectedIndex);
+                    grid.SelectedIndex = -1;
+                    Assert.Throws<InvalidOperationException>(() => grid.SelectedIndex = 0);
+
+                    using (var f = new GridForm())
+                    {
+                        f.Form.Controls.Add(grid);
+                        Ui.Pump();
+                        Assert.Equal(new[] { "Width", "Gain", "Height" }, Names(grid));
+                        Assert.False(grid.PollingEnabled);
+                    }
                 }
-            }
+            });
         }
     }
 }

@@ -56,176 +56,197 @@ namespace Evtetix.Cvb.Forms.Tests
         [MemberData(nameof(AllOverlays))]
         public void OverlayIsCreatedChangedClonedDraggedAndRemoved(Func<Image, OverlayPluginBase> create)
         {
-            using (var image = new Image(100, 50))
-            using (var f = new DisplayForm(image))
+            Ui.Run(() =>
             {
-                var overlay = create(image);
-                f.Display.Overlays.Add(overlay);
-                Assert.Same(f.Display, overlay.Parent);
-                Assert.True(OnRenderer(f, 0, out var vertices));
-                // Every object has its vertices on the renderer; the pixel list's are its pixels.
-                Assert.InRange(vertices, Math.Max(1, Display.InstalledOverlays[overlay.Name].DefinitionVertices), 8);
+                using (var image = new Image(100, 50))
+                using (var f = new DisplayForm(image))
+                {
+                    var overlay = create(image);
+                    f.Display.Overlays.Add(overlay);
+                    Assert.Same(f.Display, overlay.Parent);
+                    Assert.True(OnRenderer(f, 0, out var vertices));
+                    // Every object has its vertices on the renderer; the pixel list's are its pixels.
+                    Assert.InRange(vertices, Math.Max(1, Display.InstalledOverlays[overlay.Name].DefinitionVertices), 8);
 
-                // A changed property recreates the object on the renderer from the overlay's own vertices.
-                Renderer.MoveDisplayObjectVertexStandIn(f.Native, 0, 0, 77, 33, false);
-                overlay.Color = Color.Blue;
-                Renderer.DisplayObjectPosition(f.Native, 0, 0, out var x, out var y);
-                Assert.NotEqual(new Point(77, 33), new Point(x, y));
+                    // A changed property recreates the object on the renderer from the overlay's own vertices.
+                    Renderer.MoveDisplayObjectVertexStandIn(f.Native, 0, 0, 77, 33, false);
+                    overlay.Color = Color.Blue;
+                    Renderer.DisplayObjectPosition(f.Native, 0, 0, out var x, out var y);
+                    Assert.NotEqual(new Point(77, 33), new Point(x, y));
 
-                var clone = overlay.Clone();
-                Assert.IsType(overlay.GetType(), clone);
-                Assert.Null(clone.Parent);
+                    var clone = overlay.Clone();
+                    Assert.IsType(overlay.GetType(), clone);
+                    Assert.Null(clone.Parent);
 
-                var raised = new List<string>();
-                f.Display.OverlayPluginClicked += (s, e) => raised.Add("clicked " + e.Overlay.Name);
-                f.Display.OverlayPluginDrag += (s, e) => raised.Add("drag");
-                f.Display.OverlayPluginDragged += (s, e) => raised.Add("dragged");
-                f.Display.OverlayPluginMouseOver += (s, e) => raised.Add("over " + e.Vertex);
-                Renderer.MoveDisplayObjectVertexStandIn(f.Native, 0, 0, 12, 13, true);
-                f.Notify(16, (IntPtr)0);
-                f.Notify(17, (IntPtr)0);
-                f.Notify(15, (IntPtr)0);
-                f.Notify(21, new MouseOverData { ID = 0, DragHandle = 0 });
-                Assert.Equal(new[] { "drag", "dragged", "clicked " + overlay.Name, "over 0" }, raised);
+                    var raised = new List<string>();
+                    f.Display.OverlayPluginClicked += (s, e) => raised.Add("clicked " + e.Overlay.Name);
+                    f.Display.OverlayPluginDrag += (s, e) => raised.Add("drag");
+                    f.Display.OverlayPluginDragged += (s, e) => raised.Add("dragged");
+                    f.Display.OverlayPluginMouseOver += (s, e) => raised.Add("over " + e.Vertex);
+                    Renderer.MoveDisplayObjectVertexStandIn(f.Native, 0, 0, 12, 13, true);
+                    f.Notify(16, (IntPtr)0);
+                    f.Notify(17, (IntPtr)0);
+                    f.Notify(15, (IntPtr)0);
+                    f.Notify(21, new MouseOverData { ID = 0, DragHandle = 0 });
+                    Assert.Equal(new[] { "drag", "dragged", "clicked " + overlay.Name, "over 0" }, raised);
 
-                Assert.True(f.Display.Overlays.Remove(overlay));
-                Assert.Null(overlay.Parent);
-                Assert.False(OnRenderer(f, 0, out _));
-            }
+                    Assert.True(f.Display.Overlays.Remove(overlay));
+                    Assert.Null(overlay.Parent);
+                    Assert.False(OnRenderer(f, 0, out _));
+                }
+            });
         }
 
         [Fact]
         public void DragRefreshesTheVerticesFromTheRenderer()
         {
-            using (var image = new Image(100, 50))
-            using (var f = new DisplayForm(image))
+            Ui.Run(() =>
             {
-                var line = new LineOverlay("line", true, Color.Red, false, new Point(1, 2), new Point(30, 40), null);
-                f.Display.Overlays.Add(line);
-                Renderer.MoveDisplayObjectVertexStandIn(f.Native, 0, 1, 50, 45, true);
-                f.Notify(16, (IntPtr)0);
-                Assert.Equal(new Point(50, 45), line.End);
-                Renderer.MoveDisplayObjectVertexStandIn(f.Native, 0, 0, 3, 4, false);
-                // A release without a drag before it is a click, which leaves the vertices alone.
-                f.Notify(17, (IntPtr)0);
-                f.Notify(17, (IntPtr)0);
-                Assert.Equal(new Point(3, 4), line.Start);
-            }
+                using (var image = new Image(100, 50))
+                using (var f = new DisplayForm(image))
+                {
+                    var line = new LineOverlay("line", true, Color.Red, false, new Point(1, 2), new Point(30, 40), null);
+                    f.Display.Overlays.Add(line);
+                    Renderer.MoveDisplayObjectVertexStandIn(f.Native, 0, 1, 50, 45, true);
+                    f.Notify(16, (IntPtr)0);
+                    Assert.Equal(new Point(50, 45), line.End);
+                    Renderer.MoveDisplayObjectVertexStandIn(f.Native, 0, 0, 3, 4, false);
+                    // A release without a drag before it is a click, which leaves the vertices alone.
+                    f.Notify(17, (IntPtr)0);
+                    f.Notify(17, (IntPtr)0);
+                    Assert.Equal(new Point(3, 4), line.Start);
+                }
+            });
         }
 
         [Fact]
         public void MouseOverBeyondTheVerticesReportsNoHandle()
         {
-            using (var image = new Image(100, 50))
-            using (var f = new DisplayForm(image))
+            Ui.Run(() =>
             {
-                f.Display.Overlays.Add(new LineOverlay("line", true, Color.Red, false, new Point(1, 2), new Point(30, 40), null));
-                var handle = 0;
-                f.Display.OverlayPluginMouseOver += (s, e) => handle = e.Vertex;
-                f.Notify(21, new MouseOverData { ID = 0, DragHandle = 2 });
-                Assert.Equal(-1, handle);
-            }
+                using (var image = new Image(100, 50))
+                using (var f = new DisplayForm(image))
+                {
+                    f.Display.Overlays.Add(new LineOverlay("line", true, Color.Red, false, new Point(1, 2), new Point(30, 40), null));
+                    var handle = 0;
+                    f.Display.OverlayPluginMouseOver += (s, e) => handle = e.Vertex;
+                    f.Notify(21, new MouseOverData { ID = 0, DragHandle = 2 });
+                    Assert.Equal(-1, handle);
+                }
+            });
         }
 
         [Fact]
         public void OverlayListHandsOutAndReusesIdsAndClears()
         {
-            using (var image = new Image(100, 50))
-            using (var f = new DisplayForm(image))
-            using (var other = new DisplayForm(image))
+            Ui.Run(() =>
             {
-                var list = f.Display.Overlays;
-                var a = new LineOverlay("a", true, Color.Red, false, new Point(1, 1), new Point(2, 2), null);
-                var b = new RectOverlay("b", true, Color.Red, false, false, new Rect(1, 1, 5, 5));
-                var label = new DisplayLabel("label", true, Color.Red, new Point(3, 4));
-                list.Add(a);
-                list.Add(b);
-                list.Add(label);
-                Assert.Equal(3, list.Count);
+                using (var image = new Image(100, 50))
+                using (var f = new DisplayForm(image))
+                using (var other = new DisplayForm(image))
+                {
+                    var list = f.Display.Overlays;
+                    var a = new LineOverlay("a", true, Color.Red, false, new Point(1, 1), new Point(2, 2), null);
+                    var b = new RectOverlay("b", true, Color.Red, false, false, new Rect(1, 1, 5, 5));
+                    var label = new DisplayLabel("label", true, Color.Red, new Point(3, 4));
+                    list.Add(a);
+                    list.Add(b);
+                    list.Add(label);
+                    Assert.Equal(3, list.Count);
 
-                list.Remove(a);
-                Assert.False(OnRenderer(f, 0, out _));
-                var c = new LineOverlay("c", true, Color.Red, false, new Point(7, 8), new Point(9, 9), null);
-                list.Add(c);
-                Renderer.DisplayObjectPosition(f.Native, 0, 0, out var x, out var y);
-                Assert.Equal(new Point(7, 8), new Point(x, y));
+                    list.Remove(a);
+                    Assert.False(OnRenderer(f, 0, out _));
+                    var c = new LineOverlay("c", true, Color.Red, false, new Point(7, 8), new Point(9, 9), null);
+                    list.Add(c);
+                    Renderer.DisplayObjectPosition(f.Native, 0, 0, out var x, out var y);
+                    Assert.Equal(new Point(7, 8), new Point(x, y));
 
-                other.Display.Overlays.Add(c);
-                Assert.DoesNotContain(c, list);
-                Assert.Contains(c, other.Display.Overlays);
-                Assert.False(OnRenderer(f, 0, out _));
+                    other.Display.Overlays.Add(c);
+                    Assert.DoesNotContain(c, list);
+                    Assert.Contains(c, other.Display.Overlays);
+                    Assert.False(OnRenderer(f, 0, out _));
 
-                list.Clear<DisplayLabel>();
-                Assert.Equal(new OverlayBase[] { b }, list.ToArray());
-                list.Clear();
-                Assert.Empty(list);
-                Assert.False(OnRenderer(f, 1, out _));
-            }
+                    list.Clear<DisplayLabel>();
+                    Assert.Equal(new OverlayBase[] { b }, list.ToArray());
+                    list.Clear();
+                    Assert.Empty(list);
+                    Assert.False(OnRenderer(f, 1, out _));
+                }
+            });
         }
 
         [Fact]
         public void LabelIsPlacedAndRaisesItsEvents()
         {
-            using (var image = new Image(100, 50))
-            using (var f = new DisplayForm(image))
+            Ui.Run(() =>
             {
-                var label = new DisplayLabel("label", true, Color.Red, new Point(3, 4));
-                Assert.Equal(Point.Empty, label.Location);
-                f.Display.Overlays.Add(label);
-                Assert.Equal(new Point(3, 4), label.Location);
-                label.Location = new Point(8, 9);
-                Assert.Equal(new Point(8, 9), label.Location);
+                using (var image = new Image(100, 50))
+                using (var f = new DisplayForm(image))
+                {
+                    var label = new DisplayLabel("label", true, Color.Red, new Point(3, 4));
+                    Assert.Equal(Point.Empty, label.Location);
+                    f.Display.Overlays.Add(label);
+                    Assert.Equal(new Point(3, 4), label.Location);
+                    label.Location = new Point(8, 9);
+                    Assert.Equal(new Point(8, 9), label.Location);
 
-                var raised = new List<string>();
-                f.Display.LabelClicked += (s, e) => raised.Add("clicked " + e.Label.Text);
-                f.Display.LabelDrag += (s, e) => raised.Add("drag");
-                f.Display.LabelDragged += (s, e) => raised.Add("dragged");
-                f.Display.LabelMouseOver += (s, e) => raised.Add("over");
-                f.Notify(12, (IntPtr)0);
-                f.Notify(13, (IntPtr)0);
-                f.Notify(20, new MouseOverData { ID = 0 });
-                f.Notify(14, (IntPtr)0);
-                f.Notify(14, (IntPtr)0);
-                f.Notify(20, new MouseOverData { ID = 0 });
-                // Mouse-over is quiet while dragging; a release without a drag is a click.
-                Assert.Equal(new[] { "clicked label", "drag", "dragged", "clicked label", "over" }, raised);
-            }
+                    var raised = new List<string>();
+                    f.Display.LabelClicked += (s, e) => raised.Add("clicked " + e.Label.Text);
+                    f.Display.LabelDrag += (s, e) => raised.Add("drag");
+                    f.Display.LabelDragged += (s, e) => raised.Add("dragged");
+                    f.Display.LabelMouseOver += (s, e) => raised.Add("over");
+                    f.Notify(12, (IntPtr)0);
+                    f.Notify(13, (IntPtr)0);
+                    f.Notify(20, new MouseOverData { ID = 0 });
+                    f.Notify(14, (IntPtr)0);
+                    f.Notify(14, (IntPtr)0);
+                    f.Notify(20, new MouseOverData { ID = 0 });
+                    // Mouse-over is quiet while dragging; a release without a drag is a click.
+                    Assert.Equal(new[] { "clicked label", "drag", "dragged", "clicked label", "over" }, raised);
+                }
+            });
         }
 
         [Fact]
         public void DictionaryListsTheRegisteredPluginsAndIsReadOnly()
         {
-            var plugins = Display.InstalledOverlays;
-            Assert.Equal(18, plugins.Count);
-            Assert.Equal(8, plugins["SmartRectangle"].DefinitionVertices);
-            Assert.True(plugins.Contains(new KeyValuePair<string, OverlayPluginInfo>("Line", plugins["Line"])));
-            Assert.True(plugins.IsReadOnly);
-            Assert.Throws<NotSupportedException>(() => plugins.Add("x", OverlayPluginInfo.Empty));
-            Assert.Throws<NotSupportedException>(() => plugins["Line"] = OverlayPluginInfo.Empty);
-            Assert.Throws<NotSupportedException>(() => plugins.Remove("Line"));
-            var copy = new KeyValuePair<string, OverlayPluginInfo>[19];
-            plugins.CopyTo(copy, 1);
-            Assert.Throws<ArgumentException>(() => plugins.CopyTo(copy, 2));
+            Ui.Run(() =>
+            {
+                var plugins = Display.InstalledOverlays;
+                Assert.Equal(18, plugins.Count);
+                Assert.Equal(8, plugins["SmartRectangle"].DefinitionVertices);
+                Assert.True(plugins.Contains(new KeyValuePair<string, OverlayPluginInfo>("Line", plugins["Line"])));
+                Assert.True(plugins.IsReadOnly);
+                Assert.Throws<NotSupportedException>(() => plugins.Add("x", OverlayPluginInfo.Empty));
+                Assert.Throws<NotSupportedException>(() => plugins["Line"] = OverlayPluginInfo.Empty);
+                Assert.Throws<NotSupportedException>(() => plugins.Remove("Line"));
+                var copy = new KeyValuePair<string, OverlayPluginInfo>[19];
+                plugins.CopyTo(copy, 1);
+                Assert.Throws<ArgumentException>(() => plugins.CopyTo(copy, 2));
+            });
         }
 
         [Fact]
         public void DictionarySkipsMalformedEntries()
         {
-            var old = Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH");
-            var dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "registry-" + Guid.NewGuid());
-            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", dir);
-            var domain = AppDomain.CreateDomain("registry", null, AppDomain.CurrentDomain.SetupInformation);
-            try
+            Ui.Run(() =>
             {
-                domain.DoCallBack(RegisterMalformedAndRead);
-                Assert.Equal("Good", domain.GetData("keys"));
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-                Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", old);
-                System.IO.Directory.Delete(dir, true);
-            }
+                var old = Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH");
+                var dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "registry-" + Guid.NewGuid());
+                Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", dir);
+                var domain = AppDomain.CreateDomain("registry", null, AppDomain.CurrentDomain.SetupInformation);
+                try
+                {
+                    domain.DoCallBack(RegisterMalformedAndRead);
+                    Assert.Equal("Good", domain.GetData("keys"));
+                }
+                finally
+                {
+                    AppDomain.Unload(domain);
+                    Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", old);
+                    System.IO.Directory.Delete(dir, true);
+                }
+            });
         }
 
         private static void RegisterMalformedAndRead()
@@ -256,32 +277,38 @@ namespace Evtetix.Cvb.Forms.Tests
         [Fact]
         public void PenRulesAreEnforced()
         {
-            Assert.Throws<ArgumentException>(() => new LineOverlay("l", true, Color.Red, false, Point.Empty, new Point(1, 1), DashStyle.Solid, 0, null));
-            Assert.Throws<ArgumentException>(() => new LineOverlay("l", true, Color.Red, false, Point.Empty, new Point(1, 1), DashStyle.Custom, 1, null));
-            var poly = new PolyLineOverlay("p", true, Color.Red, 1, DashStyle.Solid, new[] { Point.Empty });
-            Assert.Throws<ArgumentException>(() => poly.PenWidth = -1);
-            Assert.Throws<ArgumentException>(() => poly.DashStyle = DashStyle.Custom);
+            Ui.Run(() =>
+            {
+                Assert.Throws<ArgumentException>(() => new LineOverlay("l", true, Color.Red, false, Point.Empty, new Point(1, 1), DashStyle.Solid, 0, null));
+                Assert.Throws<ArgumentException>(() => new LineOverlay("l", true, Color.Red, false, Point.Empty, new Point(1, 1), DashStyle.Custom, 1, null));
+                var poly = new PolyLineOverlay("p", true, Color.Red, 1, DashStyle.Solid, new[] { Point.Empty });
+                Assert.Throws<ArgumentException>(() => poly.PenWidth = -1);
+                Assert.Throws<ArgumentException>(() => poly.DashStyle = DashStyle.Custom);
+            });
         }
 
         [Fact]
         public void SameValueDoesNotRecreateTheOverlay()
         {
-            using (var image = new Image(100, 50))
-            using (var f = new DisplayForm(image))
+            Ui.Run(() =>
             {
-                var rect = new RectOverlay("r", true, Color.Red, false, false, new Rect(5, 5, 20, 15));
-                f.Display.Overlays.Add(rect);
-                Renderer.MoveDisplayObjectVertexStandIn(f.Native, 0, 0, 77, 33, false);
-                rect.Color = Color.Red;
-                rect.Text = "r";
-                rect.Filled = false;
-                rect.IsDragable = true;
-                Renderer.DisplayObjectPosition(f.Native, 0, 0, out var x, out var y);
-                Assert.Equal(new Point(77, 33), new Point(x, y));
-                rect.Filled = true;
-                Renderer.DisplayObjectPosition(f.Native, 0, 0, out x, out y);
-                Assert.Equal(new Point(5, 5), new Point(x, y));
-            }
+                using (var image = new Image(100, 50))
+                using (var f = new DisplayForm(image))
+                {
+                    var rect = new RectOverlay("r", true, Color.Red, false, false, new Rect(5, 5, 20, 15));
+                    f.Display.Overlays.Add(rect);
+                    Renderer.MoveDisplayObjectVertexStandIn(f.Native, 0, 0, 77, 33, false);
+                    rect.Color = Color.Red;
+                    rect.Text = "r";
+                    rect.Filled = false;
+                    rect.IsDragable = true;
+                    Renderer.DisplayObjectPosition(f.Native, 0, 0, out var x, out var y);
+                    Assert.Equal(new Point(77, 33), new Point(x, y));
+                    rect.Filled = true;
+                    Renderer.DisplayObjectPosition(f.Native, 0, 0, out x, out y);
+                    Assert.Equal(new Point(5, 5), new Point(x, y));
+                }
+            });
         }
     }
 }

@@ -65,35 +65,38 @@ namespace Evtetix.Cvb.Forms.Tests
         [Fact]
         public void UserOverlayPaintsWithItsVerticesAndReportsWhatIsDragged()
         {
-            using (var image = new Image(100, 50))
-            using (var f = new DisplayForm(image))
+            Ui.Run(() =>
             {
-                var overlay = new UserOverlay("user", true, false, Color.Red, true, new[] { new Point(10, 10), new Point(30, 10), new Point(20, 31) }, null);
-                var paints = new List<(Point[] Vertices, int Handle, DragHandlesInUse InUse, Point[] Client)>();
-                overlay.Paint += (s, e) => paints.Add(((Point[])e.Vertices.Clone(), e.DragHandle, e.DragHandlesInUse, e.GetClientVertices()));
-                f.Display.Overlays.Add(overlay);
-                Assert.NotEmpty(paints);
-                Assert.Equal(new[] { new Point(10, 10), new Point(30, 10), new Point(20, 31), new Point(20, 17) }, paints.Last().Vertices);
-                Assert.Equal(DragHandlesInUse.None, paints.Last().InUse);
-                Assert.Equal(f.Display.ImageToClient(new Point(30, 10)), paints.Last().Client[1]);
+                using (var image = new Image(100, 50))
+                using (var f = new DisplayForm(image))
+                {
+                    var overlay = new UserOverlay("user", true, false, Color.Red, true, new[] { new Point(10, 10), new Point(30, 10), new Point(20, 31) }, null);
+                    var paints = new List<(Point[] Vertices, int Handle, DragHandlesInUse InUse, Point[] Client)>();
+                    overlay.Paint += (s, e) => paints.Add(((Point[])e.Vertices.Clone(), e.DragHandle, e.DragHandlesInUse, e.GetClientVertices()));
+                    f.Display.Overlays.Add(overlay);
+                    Assert.NotEmpty(paints);
+                    Assert.Equal(new[] { new Point(10, 10), new Point(30, 10), new Point(20, 31), new Point(20, 17) }, paints.Last().Vertices);
+                    Assert.Equal(DragHandlesInUse.None, paints.Last().InUse);
+                    Assert.Equal(f.Display.ImageToClient(new Point(30, 10)), paints.Last().Client[1]);
 
-                Drag(f, 1, new Point(40, 12), true);
-                Assert.Equal((1, DragHandlesInUse.One), (paints.Last().Handle, paints.Last().InUse));
-                Drag(f, 3, new Point(25, 22), true);
-                Assert.Equal((4, DragHandlesInUse.All), (paints.Last().Handle, paints.Last().InUse));
-                Assert.Equal(new Point(15, 15), paints.Last().Vertices[0]);
+                    Drag(f, 1, new Point(40, 12), true);
+                    Assert.Equal((1, DragHandlesInUse.One), (paints.Last().Handle, paints.Last().InUse));
+                    Drag(f, 3, new Point(25, 22), true);
+                    Assert.Equal((4, DragHandlesInUse.All), (paints.Last().Handle, paints.Last().InUse));
+                    Assert.Equal(new Point(15, 15), paints.Last().Vertices[0]);
 
-                var raised = new List<string>();
-                f.Display.UserOverlayClicked += (s, e) => raised.Add("clicked " + e.Overlay.Text);
-                f.Display.UserOverlayDrag += (s, e) => raised.Add("drag");
-                f.Display.UserOverlayDragged += (s, e) => raised.Add("dragged");
-                f.Display.UserOverlayMouseOver += (s, e) => raised.Add("over " + e.Vertex);
-                f.Notify(15, (IntPtr)0);
-                f.Notify(16, (IntPtr)0);
-                f.Notify(17, (IntPtr)0);
-                f.Notify(21, new MouseOverData { ID = 0, DragHandle = 2 });
-                Assert.Equal(new[] { "clicked user", "drag", "dragged", "over 2" }, raised);
-            }
+                    var raised = new List<string>();
+                    f.Display.UserOverlayClicked += (s, e) => raised.Add("clicked " + e.Overlay.Text);
+                    f.Display.UserOverlayDrag += (s, e) => raised.Add("drag");
+                    f.Display.UserOverlayDragged += (s, e) => raised.Add("dragged");
+                    f.Display.UserOverlayMouseOver += (s, e) => raised.Add("over " + e.Vertex);
+                    f.Notify(15, (IntPtr)0);
+                    f.Notify(16, (IntPtr)0);
+                    f.Notify(17, (IntPtr)0);
+                    f.Notify(21, new MouseOverData { ID = 0, DragHandle = 2 });
+                    Assert.Equal(new[] { "clicked user", "drag", "dragged", "over 2" }, raised);
+                }
+            });
         }
 
         public static IEnumerable<object[]> Tools() => new[]
@@ -108,35 +111,38 @@ namespace Evtetix.Cvb.Forms.Tests
         [MemberData(nameof(Tools))]
         public void ToolExecutesOnItsDisplayAndRaisesItsEvents(Func<UserOverlay> create)
         {
-            dynamic tool = create();
-            var errors = new List<Exception>();
-            var results = new List<object>();
-            tool.ExecutionError += (EventHandler<VisualToolErrorEventArgs>)((s, e) => errors.Add(e.Exception));
-            tool.ResultUpdated += (EventHandler<VisualToolEventArgs>)((s, e) => results.Add(e.Result));
-            tool.Execute();
-            Assert.IsType<InvalidOperationException>(Assert.Single(errors));
-
-            using (var image = new Image(100, 50))
-            using (var f = new DisplayForm())
+            Ui.Run(() =>
             {
-                f.Display.Overlays.Add((UserOverlay)tool);
+                dynamic tool = create();
+                var errors = new List<Exception>();
+                var results = new List<object>();
+                tool.ExecutionError += (EventHandler<VisualToolErrorEventArgs>)((s, e) => errors.Add(e.Exception));
+                tool.ResultUpdated += (EventHandler<VisualToolEventArgs>)((s, e) => results.Add(e.Result));
                 tool.Execute();
-                Assert.Equal(2, errors.Count);
-                f.Display.Image = image;
-                tool.Execute();
-                Assert.Single(results);
-                Assert.Equal(tool.TypedResult, results[0]);
+                Assert.IsType<InvalidOperationException>(Assert.Single(errors));
 
-                var raised = new List<string>();
-                tool.Click += (EventHandler)((s, e) => raised.Add("click"));
-                tool.Drag += (EventHandler)((s, e) => raised.Add("drag"));
-                tool.Dragged += (EventHandler)((s, e) => raised.Add("dragged"));
-                f.Notify(15, (IntPtr)0);
-                f.Notify(16, (IntPtr)0);
-                f.Notify(17, (IntPtr)0);
-                f.Notify(15, (IntPtr)1);
-                Assert.Equal(new[] { "click", "drag", "dragged" }, raised);
-            }
+                using (var image = new Image(100, 50))
+                using (var f = new DisplayForm())
+                {
+                    f.Display.Overlays.Add((UserOverlay)tool);
+                    tool.Execute();
+                    Assert.Equal(2, errors.Count);
+                    f.Display.Image = image;
+                    tool.Execute();
+                    Assert.Single(results);
+                    Assert.Equal(tool.TypedResult, results[0]);
+
+                    var raised = new List<string>();
+                    tool.Click += (EventHandler)((s, e) => raised.Add("click"));
+                    tool.Drag += (EventHandler)((s, e) => raised.Add("drag"));
+                    tool.Dragged += (EventHandler)((s, e) => raised.Add("dragged"));
+                    f.Notify(15, (IntPtr)0);
+                    f.Notify(16, (IntPtr)0);
+                    f.Notify(17, (IntPtr)0);
+                    f.Notify(15, (IntPtr)1);
+                    Assert.Equal(new[] { "click", "drag", "dragged" }, raised);
+                }
+            });
         }
 
         [Theory]
@@ -150,40 +156,46 @@ namespace Evtetix.Cvb.Forms.Tests
         [InlineData(7, 70, 45)]
         public void RectToolStaysARectangleWhileOneHandleIsDragged(int handle, int x, int y)
         {
-            using (var image = new Image(100, 50))
-            using (var f = new DisplayForm(image))
+            Ui.Run(() =>
             {
-                var tool = new RectTool(new Rect(10, 10, 60, 40));
-                f.Display.Overlays.Add(tool);
-                Drag(f, handle, new Point(x, y), true);
-                var v = tool.Vertices;
-                Assert.Equal(new Point(x, y), v[handle]);
-                Assert.Equal((v[0].Y, v[0].Y), (v[1].Y, v[2].Y));
-                Assert.Equal((v[5].Y, v[5].Y), (v[6].Y, v[7].Y));
-                Assert.Equal((v[0].X, v[0].X), (v[3].X, v[5].X));
-                Assert.Equal((v[2].X, v[2].X), (v[4].X, v[7].X));
-                Assert.Equal(((v[0].X + v[2].X) / 2, (v[0].Y + v[5].Y) / 2), (v[1].X, v[3].Y));
-                // The renderer keeps what the tool made of the drag.
-                Renderer.DisplayObjectPosition(f.Native, 0, 5, out var x5, out var y5);
-                Assert.Equal(v[5], new Point(x5, y5));
-            }
+                using (var image = new Image(100, 50))
+                using (var f = new DisplayForm(image))
+                {
+                    var tool = new RectTool(new Rect(10, 10, 60, 40));
+                    f.Display.Overlays.Add(tool);
+                    Drag(f, handle, new Point(x, y), true);
+                    var v = tool.Vertices;
+                    Assert.Equal(new Point(x, y), v[handle]);
+                    Assert.Equal((v[0].Y, v[0].Y), (v[1].Y, v[2].Y));
+                    Assert.Equal((v[5].Y, v[5].Y), (v[6].Y, v[7].Y));
+                    Assert.Equal((v[0].X, v[0].X), (v[3].X, v[5].X));
+                    Assert.Equal((v[2].X, v[2].X), (v[4].X, v[7].X));
+                    Assert.Equal(((v[0].X + v[2].X) / 2, (v[0].Y + v[5].Y) / 2), (v[1].X, v[3].Y));
+                    // The renderer keeps what the tool made of the drag.
+                    Renderer.DisplayObjectPosition(f.Native, 0, 5, out var x5, out var y5);
+                    Assert.Equal(v[5], new Point(x5, y5));
+                }
+            });
         }
 
         [Fact]
         public void RectToolIsMirroredWhenADragEndsPastTheOppositeCorner()
         {
-            using (var image = new Image(100, 50))
-            using (var f = new DisplayForm(image))
+            Ui.Run(() =>
             {
-                var tool = new RectTool(new Rect(10, 10, 60, 40));
-                f.Display.Overlays.Add(tool);
-                Drag(f, 7, new Point(5, 4), true);
-                Assert.Equal(new Point(5, 4), tool.Vertices[7]);
-                Drag(f, 7, new Point(5, 4), false);
-                Assert.Equal(new Point(5, 4), tool.Vertices[0]);
-                Assert.Equal(new Point(10, 10), tool.Vertices[7]);
-                Assert.Equal(new Rect(5, 4, 10, 10), tool.Rect);
-            }
+                using (var image = new Image(100, 50))
+                using (var f = new DisplayForm(image))
+                {
+                    var tool = new RectTool(new Rect(10, 10, 60, 40));
+                    f.Display.Overlays.Add(tool);
+                    Drag(f, 7, new Point(5, 4), true);
+                    Assert.Equal(new Point(5, 4), tool.Vertices[7]);
+                    Drag(f, 7, new Point(5, 4), false);
+                    Assert.Equal(new Point(5, 4), tool.Vertices[0]);
+                    Assert.Equal(new Point(10, 10), tool.Vertices[7]);
+                    Assert.Equal(new Rect(5, 4, 10, 10), tool.Rect);
+                }
+            });
         }
 
         [Theory]
@@ -192,21 +204,24 @@ namespace Evtetix.Cvb.Forms.Tests
         [InlineData(2)]
         public void ClassicAreaToolKeepsItsCornersOrthogonal(int handle)
         {
-            using (var image = new Image(100, 50))
-            using (var f = new DisplayForm(image))
+            Ui.Run(() =>
             {
-                var tool = new ClassicTool();
-                f.Display.Overlays.Add(tool);
-                Drag(f, handle, new[] { new Point(15, 12), new Point(10, 30), new Point(20, 10) }[handle], true);
-                var expected = new[]
+                using (var image = new Image(100, 50))
+                using (var f = new DisplayForm(image))
                 {
-                    new[] { new Point(15, 12), new Point(35, 12), new Point(15, 22) },
-                    // P1 turned to (10,30): P2 turns with it and keeps its length of 10.
-                    new[] { new Point(10, 10), new Point(10, 30), new Point(20, 10) },
-                    new[] { new Point(10, 10), new Point(10, 30), new Point(20, 10) },
-                }[handle];
-                Assert.Equal(expected, tool.Vertices.Take(3).ToArray());
-            }
+                    var tool = new ClassicTool();
+                    f.Display.Overlays.Add(tool);
+                    Drag(f, handle, new[] { new Point(15, 12), new Point(10, 30), new Point(20, 10) }[handle], true);
+                    var expected = new[]
+                    {
+                        new[] { new Point(15, 12), new Point(35, 12), new Point(15, 22) },
+                        // P1 turned to (10,30): P2 turns with it and keeps its length of 10.
+                        new[] { new Point(10, 10), new Point(10, 30), new Point(20, 10) },
+                        new[] { new Point(10, 10), new Point(10, 30), new Point(20, 10) },
+                    }[handle];
+                    Assert.Equal(expected, tool.Vertices.Take(3).ToArray());
+                }
+            });
         }
 
         [Theory]
@@ -217,27 +232,33 @@ namespace Evtetix.Cvb.Forms.Tests
         [InlineData(HandleStyle.None)]
         public void RectToolPaintsItsOutlineAndHandles(HandleStyle style)
         {
-            using (var image = new Image(100, 50))
-            using (var f = new DisplayForm(image))
+            Ui.Run(() =>
             {
-                var tool = new RectTool(new Rect(10, 10, 60, 40)) { DragHandleStyle = style };
-                f.Display.Overlays.Add(tool);
-                f.Display.Refresh();
-                Ui.Pump();
-                var corner = f.Display.ImageToClient(new Point(10, 10));
-                var edge = f.Display.ImageToClient(new Point(20, 10));
-                Assert.Equal(Color.Red.ToArgb(), ScreenPixel(f, edge).ToArgb());
-                Assert.Equal((style == HandleStyle.None ? Color.Red : Color.Yellow).ToArgb(), ScreenPixel(f, corner).ToArgb());
-            }
+                using (var image = new Image(100, 50))
+                using (var f = new DisplayForm(image))
+                {
+                    var tool = new RectTool(new Rect(10, 10, 60, 40)) { DragHandleStyle = style };
+                    f.Display.Overlays.Add(tool);
+                    f.Display.Refresh();
+                    Ui.Pump();
+                    var corner = f.Display.ImageToClient(new Point(10, 10));
+                    var edge = f.Display.ImageToClient(new Point(20, 10));
+                    Assert.Equal(Color.Red.ToArgb(), ScreenPixel(f, edge).ToArgb());
+                    Assert.Equal((style == HandleStyle.None ? Color.Red : Color.Yellow).ToArgb(), ScreenPixel(f, corner).ToArgb());
+                }
+            });
         }
 
         [Fact]
         public void DragHandleSizeMustNotBeNegative()
         {
-            var tool = new LineTool();
-            tool.DragHandleSize = 0;
-            Assert.Throws<ArgumentOutOfRangeException>(() => tool.DragHandleSize = -1);
-            Assert.Equal(0, tool.DragHandleSize);
+            Ui.Run(() =>
+            {
+                var tool = new LineTool();
+                tool.DragHandleSize = 0;
+                Assert.Throws<ArgumentOutOfRangeException>(() => tool.DragHandleSize = -1);
+                Assert.Equal(0, tool.DragHandleSize);
+            });
         }
     }
 }

@@ -55,6 +55,41 @@ namespace Evtetix.Cvb.Forms.Tests
 
     internal static class Ui
     {
+        private static readonly System.Collections.Concurrent.BlockingCollection<Action> work_ = new System.Collections.Concurrent.BlockingCollection<Action>();
+
+        static Ui()
+        {
+            var thread = new System.Threading.Thread(() =>
+            {
+                // The first control makes this thread the one that runs posted callbacks.
+                new Control().CreateControl();
+                foreach (var action in work_.GetConsumingEnumerable())
+                    action();
+            }) { IsBackground = true, Name = "UI" };
+            thread.SetApartmentState(System.Threading.ApartmentState.STA);
+            thread.Start();
+        }
+
+        /// <summary>
+        /// Runs a test's body on the one UI thread of the tests: Mono's Windows Forms posts every
+        /// synchronization-context callback to the thread that made the first control.
+        /// </summary>
+        public static void Run(Action body)
+        {
+            System.Runtime.ExceptionServices.ExceptionDispatchInfo error = null;
+            using (var done = new System.Threading.ManualResetEventSlim())
+            {
+                work_.Add(() =>
+                {
+                    try { body(); }
+                    catch (Exception e) { error = System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e); }
+                    done.Set();
+                });
+                Assert.True(done.Wait(TimeSpan.FromMinutes(2)), "the UI thread did not finish the test");
+            }
+            error?.Throw();
+        }
+
         public static void Pump()
         {
             for (var i = 0; i < 5; ++i)
