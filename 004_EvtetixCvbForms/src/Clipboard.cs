@@ -56,7 +56,7 @@ namespace Evtetix.Cvb.Forms
     public static bool ContainsImage()
     {
       var data = System.Windows.Forms.Clipboard.GetDataObject();
-      var fmts = data.GetFormats();
+      var fmts = data?.GetFormats();
       if (fmts == null || fmts.Length == 0)
         return false;
       // DeviceIndependentBitmap is accepted only as the first listed format, while "cf_MIO" is
