@@ -97,6 +97,55 @@ namespace Evtetix.Cvb.Forms.Tests
             });
         }
 
+        private static object OtherValue(object value)
+        {
+            switch (value)
+            {
+                case int i: return i + 3;
+                case bool b: return !b;
+                case double d: return d + 3;
+                case string t: return t + "!";
+                case Point p: return new Point(p.X + 3, p.Y + 2);
+                case Size z: return new Size(z.Width + 3, z.Height + 2);
+                case Color c: return Color.Blue;
+                case DashStyle d: return d == DashStyle.Dot ? DashStyle.Dash : DashStyle.Dot;
+                case NeedleMode m: return m == NeedleMode.Fixed ? NeedleMode.SnapBack : NeedleMode.Fixed;
+                case Angle a: return Angle.FromRadians(a.Rad + 0.25, false);
+                case Rect r: return new Rect(r.Left + 1, r.Top + 1, r.Right + 3, r.Bottom + 2);
+                case Area2D a: return new Area2D(new Rect(2, 3, 20, 30));
+                default: return null;
+            }
+        }
+
+        [Theory]
+        [MemberData(nameof(AllOverlays))]
+        public void EveryPropertyChangeKeepsTheOverlayOnTheDisplay(Func<Image, OverlayPluginBase> create)
+        {
+            Ui.Run(() =>
+            {
+                using (var image = new Image(100, 50))
+                using (var f = new DisplayForm(image))
+                {
+                    var overlay = create(image);
+                    f.Display.Overlays.Add(overlay);
+                    foreach (var property in overlay.GetType().GetProperties().Where(p => p.CanWrite && p.GetSetMethod() != null && p.Name != "Tag"))
+                    {
+                        var value = OtherValue(property.GetValue(overlay));
+                        if (value == null) continue;
+                        try
+                        {
+                            property.SetValue(overlay, value);
+                        }
+                        catch (System.Reflection.TargetInvocationException e) when (e.InnerException is NotSupportedException)
+                        {
+                            // A property that the overlay does not support, such as a bitmap's colour.
+                        }
+                        Assert.True(OnRenderer(f, 0, out _), property.Name);
+                    }
+                }
+            });
+        }
+
         [Fact]
         public void DragRefreshesTheVerticesFromTheRenderer()
         {

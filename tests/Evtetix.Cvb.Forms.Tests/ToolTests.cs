@@ -131,6 +131,10 @@ namespace Evtetix.Cvb.Forms.Tests
                     tool.Execute();
                     Assert.Single(results);
                     Assert.Equal(tool.TypedResult, results[0]);
+                    // Added to a display that shows an image, a tool runs at once.
+                    f.Display.Overlays.Remove((UserOverlay)tool);
+                    f.Display.Overlays.Add((UserOverlay)tool);
+                    Assert.Equal(2, results.Count);
 
                     var raised = new List<string>();
                     tool.Click += (EventHandler)((s, e) => raised.Add("click"));
