@@ -264,7 +264,9 @@ namespace Evtetix.Cvb.Forms.Tests
                 var plugins = Display.InstalledOverlays;
                 Assert.Equal(18, plugins.Count);
                 Assert.Equal(8, plugins["SmartRectangle"].DefinitionVertices);
-                Assert.True(plugins.Contains(new KeyValuePair<string, OverlayPluginInfo>("Line", plugins["Line"])));
+    #pragma warning disable xUnit2017 // the dictionary's own Contains is what is tested
+            Assert.True(plugins.Contains(new KeyValuePair<string, OverlayPluginInfo>("Line", plugins["Line"])));
+#pragma warning restore xUnit2017
                 Assert.True(plugins.IsReadOnly);
                 Assert.Throws<NotSupportedException>(() => plugins.Add("x", OverlayPluginInfo.Empty));
                 Assert.Throws<NotSupportedException>(() => plugins["Line"] = OverlayPluginInfo.Empty);
