@@ -125,9 +125,7 @@ namespace Evtetix.Cvb.Forms.Tests
         {
             var screen = f.Display.PointToScreen(new Point(100, 75));
             var wParam = (IntPtr)((delta << 16) | (control ? 0x0008 : 0));
-            var m = Message.Create(f.Display.Handle, 0x020A, wParam, (IntPtr)((screen.Y << 16) | screen.X));
-            typeof(Display).GetMethod("WndProc", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                .Invoke(f.Display, new object[] { m });
+            f.Send(0x020A, wParam, (IntPtr)((screen.Y << 16) | screen.X));
         }
 
         [Fact]
@@ -250,8 +248,7 @@ namespace Evtetix.Cvb.Forms.Tests
                     f.Display.StatusLine = StatusLineStyle.MouseOver;
                     Assert.Equal(0, Setting(f, "StatusStyle"));
 
-                    void Move(int y) => typeof(Display).GetMethod("WndProc", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                        .Invoke(f.Display, new object[] { Message.Create(f.Display.Handle, 0x0200, IntPtr.Zero, (IntPtr)((y << 16) | 10)) });
+                    void Move(int y) => f.Send(0x0200, IntPtr.Zero, (IntPtr)((y << 16) | 10));
                     Move(f.Display.Height - 20);
                     Assert.Equal(1 | 4 | 8 | 16, Setting(f, "StatusStyle"));
                     Move(f.Display.Height - 21);

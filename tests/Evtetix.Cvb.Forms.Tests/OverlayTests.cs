@@ -13,13 +13,6 @@ namespace Evtetix.Cvb.Forms.Tests
 {
     public class OverlayTests
     {
-        [StructLayout(LayoutKind.Sequential)]
-        private struct MouseOverData
-        {
-            public int ID;
-            public int DragHandle;
-        }
-
         private static readonly Bitmap Bitmap = new Bitmap(4, 4);
 
         public static IEnumerable<object[]> AllOverlays()

@@ -37,13 +37,6 @@ namespace Evtetix.Cvb.Forms.Tests
 
         private static readonly Area2D Area = new Area2D(new Point2Dd(10, 10), new Point2Dd(30, 10), new Point2Dd(10, 20));
 
-        [StructLayout(LayoutKind.Sequential)]
-        private struct MouseOverData
-        {
-            public int ID;
-            public int DragHandle;
-        }
-
         /// <summary>What a user's drag does: the renderer moves the vertex and the display repaints.</summary>
         private static void Drag(DisplayForm f, int index, Point to, bool dragging)
         {

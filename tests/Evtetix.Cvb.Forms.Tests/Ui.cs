@@ -27,9 +27,12 @@ namespace Evtetix.Cvb.Forms.Tests
         public IntPtr Native => Renderer.DisplayFromWindowStandIn(Display.Handle);
 
         /// <summary>Delivers the display renderer's update notification (WM_UPDATE) as the renderer posts it.</summary>
-        public void Notify(int wParam, IntPtr lParam)
+        public void Notify(int wParam, IntPtr lParam) => Send(0x507, (IntPtr)wParam, lParam);
+
+        /// <summary>Delivers a window message to the display's window procedure.</summary>
+        public void Send(int message, IntPtr wParam, IntPtr lParam)
         {
-            var m = Message.Create(Display.Handle, 0x507, (IntPtr)wParam, lParam);
+            var m = Message.Create(Display.Handle, message, wParam, lParam);
             typeof(Display).GetMethod("WndProc", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                 .Invoke(Display, new object[] { m });
         }
@@ -51,6 +54,14 @@ namespace Evtetix.Cvb.Forms.Tests
             Form.Dispose();
             Ui.Pump();
         }
+    }
+
+    /// <summary>The block that the renderer's mouse-over notifications point to.</summary>
+    [StructLayout(LayoutKind.Sequential)]
+    internal struct MouseOverData
+    {
+        public int ID;
+        public int DragHandle;
     }
 
     internal static class Ui
