@@ -2,7 +2,8 @@
  * pixels and has no mouse interaction of its own: it keeps each display's settings and returns
  * them, computes zoom, panorama zoom and client/image coordinates from the image size (read from
  * the core stand-in's image block) and the window size (asked of X11), keeps labels and display
- * objects with their positions, and calls each user object's paint callback on WM_PAINT.
+ * objects with their positions, and calls each user object's paint callback on WM_PAINT with the
+ * object's own vertices (a centre vertex, when the object has one, is kept last and follows them).
  * Entry points ending in StandIn exist only here: the core stand-in registers overlays through
  * them, and tests use them where a user would drag with the mouse. */
 #include <stdint.h>
@@ -157,6 +158,17 @@ static int clientToImage(CvDisplay *d, int xc, int yc, int *xi, int *yi)
   return 1;
 }
 
+/* The centre vertex, the last one, lies in the middle of the others. */
+static void placeCentre(Object *o)
+{
+  long sx = 0, sy = 0;
+  int i, n = o->count - 1;
+  if (n <= 0) return;
+  for (i = 0; i < n; ++i) { sx += o->xy[2 * i]; sy += o->xy[2 * i + 1]; }
+  o->xy[2 * n] = (int)(sx / n);
+  o->xy[2 * n + 1] = (int)(sy / n);
+}
+
 static Object *findObject(CvDisplay *d, int id)
 {
   Object *o;
@@ -241,7 +253,11 @@ int DisplayMessageHandler(CvDisplay *d, int message, void *wParam, intptr_t lPar
   }
   if (message == WM_PAINT)
     for (o = d->objects; o; o = o->next)
-      if (o->isUser && o->paint) o->paint((void *)d->window, o->xy, o->count, o->dragging);
+      if (o->isUser && o->paint) {
+        /* The owner paints the object's own vertices; the centre follows them. */
+        o->paint((void *)d->window, o->xy, o->center ? o->count - 1 : o->count, o->dragging);
+        if (o->center) placeCentre(o);
+      }
   return 1;
 }
 
@@ -431,28 +447,20 @@ int AddUserObjectStandIn(CvDisplay *d, int id, const uint16_t *text, int canDrag
 }
 
 /* What a mouse drag does to a display object: moving the centre vertex (the last one of an object
- * with a centre) moves the whole object; any other vertex moves alone. When the drag ends the
- * centre is placed in the middle of the other vertices again. */
+ * with a centre) moves the whole object; any other vertex moves alone. */
 int MoveDisplayObjectVertexStandIn(CvDisplay *d, int id, int index, int x, int y, int dragging)
 {
-  int i, n;
+  int i;
   Object *o = findObject(d, id);
   if (!o || index < 0 || index >= o->count) return 0;
   if (o->center && index == o->count - 1) {
     int dx = x - o->xy[2 * index], dy = y - o->xy[2 * index + 1];
-    for (i = o->count - 1; i >= 0; --i) { o->xy[2 * i] += dx; o->xy[2 * i + 1] += dy; }
+    for (i = 0; i < o->count; ++i) { o->xy[2 * i] += dx; o->xy[2 * i + 1] += dy; }
   } else {
     o->xy[2 * index] = x;
     o->xy[2 * index + 1] = y;
   }
   o->dragging = dragging;
-  if (!dragging && o->center && o->count > 1) {
-    long sx = 0, sy = 0;
-    n = o->count - 1;
-    for (i = 0; i < n; ++i) { sx += o->xy[2 * i]; sy += o->xy[2 * i + 1]; }
-    o->xy[2 * n] = (int)(sx / n);
-    o->xy[2 * n + 1] = (int)(sy / n);
-  }
   return 1;
 }
 

@@ -68,15 +68,22 @@ namespace Evtetix.Cvb.Forms.Tests
                     overlay.Paint += (s, e) => paints.Add(((Point[])e.Vertices.Clone(), e.DragHandle, e.DragHandlesInUse, e.GetClientVertices()));
                     f.Display.Overlays.Add(overlay);
                     Assert.NotEmpty(paints);
-                    Assert.Equal(new[] { new Point(10, 10), new Point(30, 10), new Point(20, 31), new Point(20, 17) }, paints.Last().Vertices);
+                    Assert.Equal(new[] { new Point(10, 10), new Point(30, 10), new Point(20, 31) }, paints.Last().Vertices);
                     Assert.Equal(DragHandlesInUse.None, paints.Last().InUse);
                     Assert.Equal(f.Display.ImageToClient(new Point(30, 10)), paints.Last().Client[1]);
 
                     Drag(f, 1, new Point(40, 12), true);
                     Assert.Equal((1, DragHandlesInUse.One), (paints.Last().Handle, paints.Last().InUse));
-                    Drag(f, 3, new Point(25, 22), true);
-                    Assert.Equal((4, DragHandlesInUse.All), (paints.Last().Handle, paints.Last().InUse));
+                    // The centre vertex comes after the overlay's own, now at (23,17); it moves the whole shape.
+                    Drag(f, 3, new Point(28, 22), true);
+                    Assert.Equal((3, DragHandlesInUse.All), (paints.Last().Handle, paints.Last().InUse));
                     Assert.Equal(new Point(15, 15), paints.Last().Vertices[0]);
+
+                    // Recreated with XOR painting, it keeps its vertices and its one centre.
+                    overlay.XORPaint = true;
+                    Assert.Equal(3, overlay.Vertices.Length);
+                    Assert.True(Renderer.GetDisplayUserObjectNumVertices(f.Native, 0, out var count));
+                    Assert.Equal(4, count);
 
                     var raised = new List<string>();
                     f.Display.UserOverlayClicked += (s, e) => raised.Add("clicked " + e.Overlay.Text);
