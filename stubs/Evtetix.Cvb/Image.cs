@@ -1,7 +1,8 @@
 // Stand-in for the image, pixel-list and clipboard parts of the maker's core .NET library (not
 // available here). An image owns real pixel memory in a native block whose header the C stand-ins
-// read: { int width; int height; int planes; int reserved; byte* pixels } with the planes one
-// after the other, 8 bits per pixel.
+// read: { int width; int height; int planes; int references; byte* pixels } with the planes one
+// after the other, 8 bits per pixel. The block is freed (with free, as AllocHGlobal allocates with
+// malloc here) when its last reference goes: the image's own, or the display renderer's.
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -44,7 +45,7 @@ namespace Evtetix.Cvb
       Marshal.WriteInt32(block, 0, width);
       Marshal.WriteInt32(block, 4, height);
       Marshal.WriteInt32(block, 8, planes);
-      Marshal.WriteInt32(block, 12, 0);
+      Marshal.WriteInt32(block, 12, 1);
       Marshal.WriteIntPtr(block, 16, pixels);
       for (var i = 0; i < width * height * planes; ++i)
         Marshal.WriteByte(pixels, i, 0);
@@ -140,8 +141,13 @@ namespace Evtetix.Cvb
     public void Dispose()
     {
       if (IsDisposed) return;
-      Marshal.FreeHGlobal(Marshal.ReadIntPtr(handle_, 16));
-      Marshal.FreeHGlobal(handle_);
+      var references = Marshal.ReadInt32(handle_, 12) - 1;
+      Marshal.WriteInt32(handle_, 12, references);
+      if (references == 0)
+      {
+        Marshal.FreeHGlobal(Marshal.ReadIntPtr(handle_, 16));
+        Marshal.FreeHGlobal(handle_);
+      }
       handle_ = IntPtr.Zero;
       GC.SuppressFinalize(this);
     }

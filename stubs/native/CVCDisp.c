@@ -18,7 +18,7 @@
 #define WM_MOUSEMOVE 0x0200
 
 typedef struct { double x0, y0, x1, y1, x2, y2; } Area2D;
-typedef struct { int width, height, planes, reserved; uint8_t *pixels; } Image;
+typedef struct { int width, height, planes, references; uint8_t *pixels; } Image;
 typedef void (*PaintCallback)(void *window, int *vertices, int count, int dragging);
 
 typedef struct Object {
@@ -82,6 +82,12 @@ static void removeAllLabels(CvDisplay *d)
   while (d->labels) { Label *l = d->labels; d->labels = l->next; free(l->text); free(l); }
 }
 
+/* The renderer holds a reference to the image it shows; the last reference frees the image. */
+static void releaseImage(Image *image)
+{
+  if (image && --image->references == 0) { free(image->pixels); free(image); }
+}
+
 static void releaseDisplay(void *p)
 {
   CvDisplay *d = p, **link;
@@ -89,6 +95,7 @@ static void releaseDisplay(void *p)
     if (*link == d) { *link = d->next; break; }
   removeAllObjects(d);
   removeAllLabels(d);
+  releaseImage(d->image);
   free(d);
 }
 
@@ -266,6 +273,8 @@ int GetDisplayDirectDraw(CvDisplay *d, int *enabled) { *enabled = d->directDraw;
 
 int SetDisplayImage(CvDisplay *d, Image *image)
 {
+  if (image) ++image->references;
+  releaseImage(d->image);
   d->image = image;
   d->panorama = 1;
   composeStatus(d);
