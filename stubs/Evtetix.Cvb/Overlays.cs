@@ -86,25 +86,18 @@ namespace Evtetix.Cvb.Aux.Overlays
 
     internal UserObjectBase(IntPtr display, string text, bool canDrag, bool xorPaint, int ID, bool addCenterVertex, Point[] vertices, Cursor[] cursors)
     {
+      // With a centre vertex the renderer gets one more vertex, which it places in the middle.
       var all = vertices;
       if (addCenterVertex)
       {
         all = new Point[vertices.Length + 1];
         vertices.CopyTo(all, 0);
-        all[vertices.Length] = Center(vertices);
       }
       paint_ = OnNativePaint;
       if (!RendererStandIn.AddUserObjectStandIn(display, ID, text, canDrag, addCenterVertex, all.Length, all, paint_))
         throw new InvalidOperationException("user object " + ID + " could not be created");
       display_ = display;
       id_ = ID;
-    }
-
-    private static Point Center(Point[] vertices)
-    {
-      long x = 0, y = 0;
-      foreach (var p in vertices) { x += p.X; y += p.Y; }
-      return vertices.Length == 0 ? Point.Empty : new Point((int)(x / vertices.Length), (int)(y / vertices.Length));
     }
 
     public event EventHandler<PaintEventArgs> Paint;

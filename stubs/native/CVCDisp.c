@@ -112,22 +112,22 @@ static void clientSize(CvDisplay *d, int *w, int *h)
   if (XGetGeometry(x11, (Window)d->window, &root, &x, &y, &cw, &ch, &border, &depth)) { *w = (int)cw; *h = (int)ch; }
 }
 
-static double panoramaZoom(CvDisplay *d)
+/* The factor that fits the image into a client area of w x h, times the percentage in use. */
+static double panoramaZoom(CvDisplay *d, int w, int h)
 {
-  int w, h;
   double fx, fy;
   if (!d->image || d->image->width <= 0 || d->image->height <= 0) return 0;
-  clientSize(d, &w, &h);
   fx = (double)w / d->image->width;
   fy = (double)h / d->image->height;
   return (fx < fy ? fx : fy) * d->rectPercentage / 100.0;
 }
 
-/* The zoom factor and centre in force: the panorama view shows the whole image centred. */
-static void currentZoom(CvDisplay *d, double *z, int *zx, int *zy)
+/* The zoom factor and centre in force for a client area of w x h: the panorama view shows the
+ * whole image centred. */
+static void currentZoom(CvDisplay *d, int w, int h, double *z, int *zx, int *zy)
 {
   if (d->panorama || !d->image) {
-    *z = panoramaZoom(d);
+    *z = panoramaZoom(d, w, h);
     *zx = d->image ? d->image->width / 2 : 0;
     *zy = d->image ? d->image->height / 2 : 0;
   } else { *z = d->zoom; *zx = d->zx; *zy = d->zy; }
@@ -148,7 +148,7 @@ static void imageToClient(CvDisplay *d, int xi, int yi, int *xc, int *yc)
   int w, h, zx, zy;
   double z;
   clientSize(d, &w, &h);
-  currentZoom(d, &z, &zx, &zy);
+  currentZoom(d, w, h, &z, &zx, &zy);
   *xc = (int)floor((xi - zx) * z + w / 2.0 + 0.5);
   *yc = (int)floor((yi - zy) * z + h / 2.0 + 0.5);
 }
@@ -158,7 +158,7 @@ static int clientToImage(CvDisplay *d, int xc, int yc, int *xi, int *yi)
   int w, h, zx, zy;
   double z;
   clientSize(d, &w, &h);
-  currentZoom(d, &z, &zx, &zy);
+  currentZoom(d, w, h, &z, &zx, &zy);
   if (z <= 0) { *xi = xc; *yi = yc; return 0; }
   *xi = (int)floor((xc - w / 2.0) / z + zx);
   *yi = (int)floor((yc - h / 2.0) / z + zy);
@@ -211,8 +211,9 @@ static void composeStatus(CvDisplay *d)
     appendWide(d->statusText, 1024, part);
   }
   if (d->statusStyle & 4) {
-    double z; int zx, zy;
-    currentZoom(d, &z, &zx, &zy);
+    double z; int w, h, zx, zy;
+    clientSize(d, &w, &h);
+    currentZoom(d, w, h, &z, &zx, &zy);
     snprintf(part, sizeof part, "Zoom %.2f  ", z);
     appendWide(d->statusText, 1024, part);
   }
@@ -318,23 +319,34 @@ int DisplayImageToClient(CvDisplay *d, int xi, int yi, int *xc, int *yc) { image
 int DisplayClientToImage(CvDisplay *d, int xc, int yc, int *xi, int *yi) { return clientToImage(d, xc, yc, xi, yi); }
 int SetDisplayRuler(CvDisplay *d, int on) { d->ruler = on; return 1; }
 int EnableDisplayZoom(CvDisplay *d, int on) { d->zoomEnabled = on; return 1; }
-int GetDisplayPanoramaZoomFactor(CvDisplay *d, double *z) { *z = panoramaZoom(d); return 1; }
+int GetDisplayPanoramaZoomFactor(CvDisplay *d, double *z)
+{
+  int w, h;
+  clientSize(d, &w, &h);
+  *z = panoramaZoom(d, w, h);
+  return 1;
+}
 
-int GetDisplayZoomFactor(CvDisplay *d, int *zx, int *zy, double *z) { currentZoom(d, z, zx, zy); return 1; }
+int GetDisplayZoomFactor(CvDisplay *d, int *zx, int *zy, double *z)
+{
+  int w, h;
+  clientSize(d, &w, &h);
+  currentZoom(d, w, h, z, zx, zy);
+  return 1;
+}
 
 /* A factor at or below 0 (or at or below the panorama factor) shows the panorama view. */
 int SetDisplayZoomFactor(CvDisplay *d, int zx, int zy, double z)
 {
   int w, h;
-  double pano = panoramaZoom(d);
+  clientSize(d, &w, &h);
   if (!d->image) return 0;
-  if (z <= 0 || z <= pano) { d->panorama = 1; composeStatus(d); return 1; }
+  if (z <= 0 || z <= panoramaZoom(d, w, h)) { d->panorama = 1; composeStatus(d); return 1; }
   d->panorama = 0;
   d->zoom = z;
   d->zx = zx;
   d->zy = zy;
   if (d->restrictZoom) {
-    clientSize(d, &w, &h);
     d->zx = clampCentre(zx, d->image->width, w, z);
     d->zy = clampCentre(zy, d->image->height, h, z);
   }
@@ -452,6 +464,7 @@ int AddUserObjectStandIn(CvDisplay *d, int id, const uint16_t *text, int canDrag
   o->isUser = 1;
   o->center = center;
   o->paint = paint;
+  if (center) placeCentre(o);
   return 1;
 }
 
