@@ -57,6 +57,12 @@ namespace Evtetix.Cvb.Forms.Tests
                 PumpUntil(() => events.Count == 6);
                 PumpFor(100);
                 Assert.Equal(new[] { "sync 4 True", "async 4 True", "sync 5 True", "async 5 True", "sync 6 True", "async 6 True" }, events);
+                // A stream that has played out leaves the handler inactive, so Start plays it again.
+                events.Clear();
+                handler.Start();
+                PumpUntil(() => events.Count == 6);
+                PumpFor(100);
+                Assert.Equal(6, events.Count);
 
                 handler.Stop();
                 events.Clear();

@@ -273,8 +273,9 @@ namespace Evtetix.Cvb.Forms.Components
 
             public void OnCompleted()
             {
-                // Completion of the stream ends the subscription from the observer side.
-                Parent._unsubscriber.Dispose();
+                // Completion of the stream ends the subscription from the observer side, as Stop
+                // does, so the handler is inactive afterwards.
+                Parent.Stop();
             }
 
             public void OnError(Exception error)
