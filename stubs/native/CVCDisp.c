@@ -3,7 +3,8 @@
  * them, computes zoom, panorama zoom and client/image coordinates from the image size (read from
  * the core stand-in's image block) and the window size (asked of X11), keeps labels and display
  * objects with their positions, and calls each user object's paint callback on WM_PAINT with the
- * object's own vertices (a centre vertex, when the object has one, is kept last and follows them).
+ * object's own vertices (a centre vertex, when the object has one, is kept last and follows them),
+ * asking X11 for that WM_PAINT when the image or the zoom changes.
  * Entry points ending in StandIn exist only here: the core stand-in registers overlays through
  * them, and tests use them where a user would drag with the mouse. */
 #include <stdint.h>
@@ -110,6 +111,17 @@ static void clientSize(CvDisplay *d, int *w, int *h)
   if (!x11) x11 = XOpenDisplay(NULL);
   if (!x11) return;
   if (XGetGeometry(x11, (Window)d->window, &root, &x, &y, &cw, &ch, &border, &depth)) { *w = (int)cw; *h = (int)ch; }
+}
+
+/* Asks X11 to expose the window, so its owner gets WM_PAINT and the user objects are painted
+ * again at their places on a new image or zoom. */
+static void expose(CvDisplay *d)
+{
+  if (!d->window) return;
+  if (!x11) x11 = XOpenDisplay(NULL);
+  if (!x11) return;
+  XClearArea(x11, (Window)d->window, 0, 0, 0, 0, True);
+  XSync(x11, False);
 }
 
 /* The factor that fits the image into a client area of w x h, times the percentage in use. */
@@ -279,6 +291,7 @@ int SetDisplayImage(CvDisplay *d, Image *image)
   d->image = image;
   d->panorama = 1;
   composeStatus(d);
+  expose(d);
   return 1;
 }
 
@@ -341,7 +354,7 @@ int SetDisplayZoomFactor(CvDisplay *d, int zx, int zy, double z)
   int w, h;
   clientSize(d, &w, &h);
   if (!d->image) return 0;
-  if (z <= 0 || z <= panoramaZoom(d, w, h)) { d->panorama = 1; composeStatus(d); return 1; }
+  if (z <= 0 || z <= panoramaZoom(d, w, h)) { d->panorama = 1; composeStatus(d); expose(d); return 1; }
   d->panorama = 0;
   d->zoom = z;
   d->zx = zx;
@@ -351,6 +364,7 @@ int SetDisplayZoomFactor(CvDisplay *d, int zx, int zy, double z)
     d->zy = clampCentre(zy, d->image->height, h, z);
   }
   composeStatus(d);
+  expose(d);
   return 1;
 }
 

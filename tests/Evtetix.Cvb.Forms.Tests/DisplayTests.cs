@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Evtetix.Cvb.Forms.Controls;
+using Evtetix.Cvb.Forms.Overlays;
 using Xunit;
 
 namespace Evtetix.Cvb.Forms.Tests
@@ -29,11 +30,18 @@ namespace Evtetix.Cvb.Forms.Tests
                 using (var second = new Image(40, 30))
                 using (var f = new DisplayForm())
                 {
-                    f.Display.ClientRectUsage = 0.5;
+                    var overlay = new UserOverlay("user", false, false, Color.Red, false, new[] { new Point(10, 10) }, null);
+                    var painted = Point.Empty;
+                    overlay.Paint += (s, e) => painted = e.GetClientVertices()[0];
+                    f.Display.Overlays.Add(overlay);
+                    f.Display.ClientRectUsage = 0.58;
                     f.Display.Image = first;
-                    Assert.Equal(0.5, f.Display.ClientRectUsage);
+                    Assert.Equal(0.58, f.Display.ClientRectUsage);
                     Assert.Equal(new Rect(0, 0, 100, 50), f.Display.SelectedRectangle);
-                    Assert.Equal(1.0, f.Display.ZoomFactor, 3);
+                    Assert.Equal(1.16, f.Display.ZoomFactor, 3);
+                    // The renderer repaints on a new image, so the overlay is painted at its place on it.
+                    Ui.Pump();
+                    Assert.Equal(f.Display.ImageToClient(new Point(10, 10)), painted);
 
                     var paints = 0;
                     f.Display.Paint += (s, e) => ++paints;
@@ -42,6 +50,7 @@ namespace Evtetix.Cvb.Forms.Tests
                     Assert.True(paints > 0);
 
                     f.Display.Image = second;
+                    Ui.Pump();
                     paints = 0;
                     first.NotifyPixelContentChanged();
                     Ui.Pump();

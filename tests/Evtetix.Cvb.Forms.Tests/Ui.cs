@@ -22,6 +22,7 @@ namespace Evtetix.Cvb.Forms.Tests
             Ui.Pump();
             if (image != null)
                 Display.Image = image;
+            Ui.Pump();
         }
 
         public IntPtr Native => Renderer.DisplayFromWindowStandIn(Display.Handle);

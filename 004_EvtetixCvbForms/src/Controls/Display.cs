@@ -338,8 +338,8 @@ namespace Evtetix.Cvb.Forms.Controls
             {
                 int percent;
                 DisplayLib.GetDisplayRectPercentage(this.handle_.NativeHandle, out percent);
-                // The native value is a whole percentage, so 0.955 is stored as 95 and reads back
-                // as 0.95.
+                // The native value is the nearest whole percentage, a half rounded down, so 0.955 is
+                // stored as 95 and reads back as 0.95.
                 return percent / 100.0;
             }
             set
@@ -349,7 +349,7 @@ namespace Evtetix.Cvb.Forms.Controls
                 if (value > ClientRectUsageMax || value < ClientRectUsageMin)
                     throw new ArgumentOutOfRangeException(string.Format(Messages.ValueOutOfRange, ClientRectUsageMin.ToString("F2"), value.ToString("F2"), ClientRectUsageMax.ToString("F2")));
 
-                DisplayLib.SetDisplayRectPercentage(this.handle_.NativeHandle, (int)(value * 100));
+                DisplayLib.SetDisplayRectPercentage(this.handle_.NativeHandle, (int)Math.Ceiling(value * 100 - 0.5));
             }
         }
         
@@ -875,7 +875,7 @@ namespace Evtetix.Cvb.Forms.Controls
                     DisplayLib.SetDisplayImage(this.handle_.NativeHandle, value.Handle);
                 }
 
-                DisplayLib.SetDisplayRectPercentage(this.handle_.NativeHandle, (int) (factor * 100));
+                DisplayLib.SetDisplayRectPercentage(this.handle_.NativeHandle, (int)Math.Ceiling(factor * 100 - 0.5));
 
                 // Unsubscribes from the old image before replacing it, so a detached image can no
                 // longer trigger repaints of this control.
