@@ -162,6 +162,40 @@ namespace Evtetix.Cvb.Forms.Tests
         }
 
         [Fact]
+        public void GeometryPropertiesMoveTheVerticesOnTheRenderer()
+        {
+            Ui.Run(() =>
+            {
+                using (var image = new Image(100, 50))
+                using (var f = new DisplayForm(image))
+                {
+                    var compass = new CompassOverlay("compass", true, Color.Red, false, new Point(20, 20), 10, Angle.FromRadians(0, false), 2, 3, 1, 8, true, NeedleMode.Fixed, true);
+                    f.Display.Overlays.Add(compass);
+                    compass.Angle = Angle.FromRadians(Math.PI / 2, false);
+                    Assert.Equal(Math.PI / 2, compass.Angle.Rad, 6);
+                    Renderer.DisplayObjectPosition(f.Native, 0, 1, out var x, out var y);
+                    Assert.Equal(new Point(20, 30), new Point(x, y));
+
+                    var area = new Area2DOverlay("area", true, Color.Red, false, new Area2D(new Point2Dd(10, 12), new Point2Dd(50, 12), new Point2Dd(10, 40)));
+                    f.Display.Overlays.Add(area);
+                    area.Area2D = new Area2D(new Point2Dd(20, 22), new Point2Dd(60, 22), new Point2Dd(20, 50));
+                    Renderer.DisplayObjectPosition(f.Native, 1, 0, out x, out y);
+                    Assert.Equal(new Point(20, 22), new Point(x, y));
+                    // A corner dragged by the user is part of the area, and of its clone.
+                    Renderer.MoveDisplayObjectVertexStandIn(f.Native, 1, 2, 25, 45, true);
+                    f.Notify(16, (IntPtr)1);
+                    var dragged = new Area2D(new Point2Dd(20, 22), new Point2Dd(60, 22), new Point2Dd(25, 45));
+                    Assert.Equal(dragged, area.Area2D);
+                    Assert.Equal(dragged, ((Area2DOverlay)area.Clone()).Area2D);
+
+                    var overlay = new ImageOverlay("image", true, new Point(5, 5), new Size(10, 10), image);
+                    Assert.Throws<ArgumentNullException>(() => overlay.Image = null);
+                    Assert.Same(image, overlay.Image);
+                }
+            });
+        }
+
+        [Fact]
         public void MouseOverBeyondTheVerticesReportsNoHandle()
         {
             Ui.Run(() =>
@@ -232,6 +266,15 @@ namespace Evtetix.Cvb.Forms.Tests
                     label.Location = new Point(8, 9);
                     Assert.Equal(new Point(8, 9), label.Location);
 
+                    // The renderer holds the label where a user dragged it; with nobody listening the
+                    // drag still takes the new position, so a recreate keeps it there.
+                    Renderer.RemoveDisplayLabel(f.Native, 0);
+                    Renderer.AddDisplayLabelW(f.Native, "label", true, 255, 0, 65, 45);
+                    f.Notify(13, (IntPtr)0);
+                    f.Notify(14, (IntPtr)0);
+                    label.Text = "moved";
+                    Assert.Equal(new Point(65, 45), label.Location);
+
                     var raised = new List<string>();
                     f.Display.LabelClicked += (s, e) => raised.Add("clicked " + e.Label.Text);
                     f.Display.LabelDrag += (s, e) => raised.Add("drag");
@@ -244,7 +287,7 @@ namespace Evtetix.Cvb.Forms.Tests
                     f.Notify(14, (IntPtr)0);
                     f.Notify(20, new MouseOverData { ID = 0 });
                     // Mouse-over is quiet while dragging; a release without a drag is a click.
-                    Assert.Equal(new[] { "clicked label", "drag", "dragged", "clicked label", "over" }, raised);
+                    Assert.Equal(new[] { "clicked moved", "drag", "dragged", "clicked moved", "over" }, raised);
                 }
             });
         }

@@ -140,6 +140,8 @@ namespace Evtetix.Cvb.Forms.Tests
                     tool.Click += (EventHandler)((s, e) => raised.Add("click"));
                     tool.Drag += (EventHandler)((s, e) => raised.Add("drag"));
                     tool.Dragged += (EventHandler)((s, e) => raised.Add("dragged"));
+                    // A recreate keeps one subscription to the display's events.
+                    tool.Text = "renamed";
                     f.Notify(15, (IntPtr)0);
                     f.Notify(16, (IntPtr)0);
                     f.Notify(17, (IntPtr)0);
@@ -214,6 +216,8 @@ namespace Evtetix.Cvb.Forms.Tests
                 using (var f = new DisplayForm(image))
                 {
                     var tool = new ClassicTool();
+                    // Not painted before the drag, the tool takes the vertices it was made with as the reference.
+                    f.Display.ManualOverlayRefresh = true;
                     f.Display.Overlays.Add(tool);
                     Drag(f, handle, new[] { new Point(15, 12), new Point(10, 30), new Point(20, 10) }[handle], true);
                     var expected = new[]

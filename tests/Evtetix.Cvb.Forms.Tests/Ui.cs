@@ -129,5 +129,11 @@ namespace Evtetix.Cvb.Forms.Tests
 
         [DllImport("CVCDisp")]
         public static extern bool GetDisplayUserObjectNumVertices(IntPtr display, int id, out int count);
+
+        [DllImport("CVCDisp")]
+        public static extern bool RemoveDisplayLabel(IntPtr display, int id);
+
+        [DllImport("CVCDisp", CharSet = CharSet.Unicode)]
+        public static extern bool AddDisplayLabelW(IntPtr display, string text, bool canDrag, int color, int id, int x, int y);
     }
 }

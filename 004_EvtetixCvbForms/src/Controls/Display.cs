@@ -1867,12 +1867,12 @@ namespace Evtetix.Cvb.Forms.Controls
         private void OnLabelDrag(int labelID)
         {
             dragFlag_ = true;
+            var displayLabel = this.overlays_.GetByID(labelID) as Overlays.DisplayLabel;
+            // Reads Location only for its side effect in the getter, which brings the stored
+            // position in step with the renderer whether or not a handler is attached.
+            _ = displayLabel.Location;
             if (LabelDrag == null)
                 return;
-            var displayLabel = this.overlays_.GetByID(labelID) as Overlays.DisplayLabel;
-            // Reads Location only for its side effect in the getter before the label is handed to
-            // handlers. It is discarded on purpose.
-            _ = displayLabel.Location;
             this.OnLabelDrag(new LabelEventArgs(displayLabel));
         }
 
@@ -1884,12 +1884,12 @@ namespace Evtetix.Cvb.Forms.Controls
         private void OnLabelDragged(int labelID)
         {
             dragFlag_ = false;
-            if (LabelDragged == null)
-                return;
-
             var displayLabel = this.overlays_.GetByID(labelID) as Overlays.DisplayLabel;
             Trace.Assert(displayLabel != null, Messages.ImplementationError);
             _ = displayLabel.Location;
+            if (LabelDragged == null)
+                return;
+
             this.OnLabelDragged(new LabelEventArgs(displayLabel));
         }
 

@@ -16,8 +16,6 @@ namespace Evtetix.Cvb.Forms.Overlays
   /// </remarks>
   public class Area2DOverlay : PenStyleOverlayPluginBase
   {
-    private Area2D aoi_;
-
     /// <summary>
     /// Initializes a new <see cref="Area2DOverlay"/> object.
     /// </summary>
@@ -31,7 +29,6 @@ namespace Evtetix.Cvb.Forms.Overlays
       base(text, canDrag, color, xorPaint, false,
       new[] { area2D.P0.ToPoint(), area2D.P1.ToPoint(), area2D.P2.ToPoint() }, Display.InstalledOverlays["Area"], tag)
     {
-      aoi_ = area2D;
     }
 
     /// <summary>
@@ -62,7 +59,6 @@ namespace Evtetix.Cvb.Forms.Overlays
       new[] { area2D.P0.ToPoint(), area2D.P1.ToPoint(), area2D.P2.ToPoint() }, Display.InstalledOverlays["Area"],
       dashStyle, penWidth, tag)
     {
-      aoi_ = area2D;
     }
 
     /// <summary>
@@ -97,14 +93,15 @@ namespace Evtetix.Cvb.Forms.Overlays
     Description("Extent of the Area of Interest.")]
     public Area2D Area2D
     {
-      get { return aoi_; }
+      // The area is read from and written to the three control points.
+      get { return new Area2D(vertices_[0].ToPoint2D(), vertices_[1].ToPoint2D(), vertices_[2].ToPoint2D()); }
       set
       {
-        // Setting Area2D replaces aoi_ but not the three control points built in the constructor,
-        // so the two can differ afterwards.
-        if (aoi_ == value)
+        if (Area2D == value)
           return;
-        aoi_ = value;
+        vertices_[0] = value.P0.ToPoint();
+        vertices_[1] = value.P1.ToPoint();
+        vertices_[2] = value.P2.ToPoint();
         DestroyAndCreatePropertyChanged();
       }
     }

@@ -238,10 +238,13 @@ namespace Evtetix.Cvb.Forms.Overlays
 			}
 			set
 			{
-				// Updates only angle_; vertex 1 is left unchanged.
-				if (value == angle_)
+				// Vertex 1 is rebuilt from the new angle and the current length, as in Length.
+				if (value == Angle)
 					return;
+				int length = Length;
 				angle_ = value;
+				vertices_[1].X = vertices_[0].X + (int)(AngleMath.Cos(angle_) * length + 0.5);
+				vertices_[1].Y = vertices_[0].Y + (int)(AngleMath.Sin(angle_) * length + 0.5);
 				OpiDataPropertyChanged();
 			}
 		}

@@ -89,7 +89,7 @@ namespace Evtetix.Cvb.Forms.Overlays
 			{
 				if (image_ == value)
 					return;
-				if (image_ == null)
+				if (value == null)
 					throw new ArgumentNullException();
 
 				image_ = value;

@@ -24,7 +24,7 @@ namespace Evtetix.Cvb.Forms.VisualTools
           new[] { System.Windows.Forms.Cursors.SizeAll, System.Windows.Forms.Cursors.SizeNESW, System.Windows.Forms.Cursors.SizeNWSE })
     {
       areaColor_ = areaColor;
-      previousVertices_ = this.Vertices;
+      previousVertices_ = new[] { area.P0.ToPoint(), area.P1.ToPoint(), area.P2.ToPoint() };
     }
 
     #region Public Properties

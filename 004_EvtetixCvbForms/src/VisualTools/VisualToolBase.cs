@@ -290,7 +290,11 @@ namespace Evtetix.Cvb.Forms.VisualTools
       if (Parent != null && !Parent.IsDisposed)
       {
         // The display raises these events for every overlay it holds; the handlers below filter
-        // for this instance.
+        // for this instance. A recreate runs this again, so any earlier subscription is removed
+        // first and one subscription stays per connection.
+        Parent.UserOverlayClicked -= Parent_UserOverlayClicked;
+        Parent.UserOverlayDrag -= Parent_UserOverlayDrag;
+        Parent.UserOverlayDragged -= Parent_UserOverlayDragged;
         Parent.UserOverlayClicked += Parent_UserOverlayClicked;
         Parent.UserOverlayDrag += Parent_UserOverlayDrag;
         Parent.UserOverlayDragged += Parent_UserOverlayDragged;
