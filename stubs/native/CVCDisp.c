@@ -100,6 +100,15 @@ static void releaseDisplay(void *p)
   free(d);
 }
 
+/* The X connection for the display's window, opened on first use; NULL without a window or an X
+ * display. */
+static Display *connection(CvDisplay *d)
+{
+  if (!d->window) return NULL;
+  if (!x11) x11 = XOpenDisplay(NULL);
+  return x11;
+}
+
 /* The window's size as X11 knows it; 0 x 0 without a window or an X display. */
 static void clientSize(CvDisplay *d, int *w, int *h)
 {
@@ -107,9 +116,7 @@ static void clientSize(CvDisplay *d, int *w, int *h)
   int x, y;
   unsigned int cw = 0, ch = 0, border, depth;
   *w = *h = 0;
-  if (!d->window) return;
-  if (!x11) x11 = XOpenDisplay(NULL);
-  if (!x11) return;
+  if (!connection(d)) return;
   if (XGetGeometry(x11, (Window)d->window, &root, &x, &y, &cw, &ch, &border, &depth)) { *w = (int)cw; *h = (int)ch; }
 }
 
@@ -117,9 +124,7 @@ static void clientSize(CvDisplay *d, int *w, int *h)
  * again at their places on a new image or zoom. */
 static void expose(CvDisplay *d)
 {
-  if (!d->window) return;
-  if (!x11) x11 = XOpenDisplay(NULL);
-  if (!x11) return;
+  if (!connection(d)) return;
   XClearArea(x11, (Window)d->window, 0, 0, 0, 0, True);
   XSync(x11, False);
 }
@@ -354,14 +359,15 @@ int SetDisplayZoomFactor(CvDisplay *d, int zx, int zy, double z)
   int w, h;
   clientSize(d, &w, &h);
   if (!d->image) return 0;
-  if (z <= 0 || z <= panoramaZoom(d, w, h)) { d->panorama = 1; composeStatus(d); expose(d); return 1; }
-  d->panorama = 0;
-  d->zoom = z;
-  d->zx = zx;
-  d->zy = zy;
-  if (d->restrictZoom) {
-    d->zx = clampCentre(zx, d->image->width, w, z);
-    d->zy = clampCentre(zy, d->image->height, h, z);
+  d->panorama = z <= 0 || z <= panoramaZoom(d, w, h);
+  if (!d->panorama) {
+    d->zoom = z;
+    d->zx = zx;
+    d->zy = zy;
+    if (d->restrictZoom) {
+      d->zx = clampCentre(zx, d->image->width, w, z);
+      d->zy = clampCentre(zy, d->image->height, h, z);
+    }
   }
   composeStatus(d);
   expose(d);

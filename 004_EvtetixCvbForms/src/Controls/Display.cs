@@ -349,8 +349,14 @@ namespace Evtetix.Cvb.Forms.Controls
                 if (value > ClientRectUsageMax || value < ClientRectUsageMin)
                     throw new ArgumentOutOfRangeException(string.Format(Messages.ValueOutOfRange, ClientRectUsageMin.ToString("F2"), value.ToString("F2"), ClientRectUsageMax.ToString("F2")));
 
-                DisplayLib.SetDisplayRectPercentage(this.handle_.NativeHandle, (int)Math.Ceiling(value * 100 - 0.5));
+                DisplayLib.SetDisplayRectPercentage(this.handle_.NativeHandle, ToPercentage(value));
             }
+        }
+
+        /// <summary>The nearest whole percentage of a factor, a half rounded down.</summary>
+        private static int ToPercentage(double factor)
+        {
+            return (int)Math.Ceiling(factor * 100 - 0.5);
         }
         
         /// <summary>
@@ -875,7 +881,7 @@ namespace Evtetix.Cvb.Forms.Controls
                     DisplayLib.SetDisplayImage(this.handle_.NativeHandle, value.Handle);
                 }
 
-                DisplayLib.SetDisplayRectPercentage(this.handle_.NativeHandle, (int)Math.Ceiling(factor * 100 - 0.5));
+                DisplayLib.SetDisplayRectPercentage(this.handle_.NativeHandle, ToPercentage(factor));
 
                 // Unsubscribes from the old image before replacing it, so a detached image can no
                 // longer trigger repaints of this control.

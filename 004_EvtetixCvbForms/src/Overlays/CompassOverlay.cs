@@ -241,10 +241,9 @@ namespace Evtetix.Cvb.Forms.Overlays
 				// Vertex 1 is rebuilt from the new angle and the current length, as in Length.
 				if (value == Angle)
 					return;
-				int length = Length;
+				length_ = Length;
 				angle_ = value;
-				vertices_[1].X = vertices_[0].X + (int)(AngleMath.Cos(angle_) * length + 0.5);
-				vertices_[1].Y = vertices_[0].Y + (int)(AngleMath.Sin(angle_) * length + 0.5);
+				PlaceNeedleEnd();
 				OpiDataPropertyChanged();
 			}
 		}
@@ -301,13 +300,21 @@ namespace Evtetix.Cvb.Forms.Overlays
 					return;
 				length_ = value;
 
-				// Vertex 1 is rebuilt from the cached angle_, adding 0.5 before truncating. The
-				// constructor truncates without adding.
-				vertices_[1].X = vertices_[0].X + (int)(AngleMath.Cos(angle_) * length_ + 0.5);
-				vertices_[1].Y = vertices_[0].Y + (int)(AngleMath.Sin(angle_) * length_ + 0.5);
+				// Vertex 1 is rebuilt from the cached angle_.
+				PlaceNeedleEnd();
 
 				OpiDataPropertyChanged();
 			}
+		}
+
+		/// <summary>
+		/// Rebuilds vertex 1 from angle_ and length_, adding 0.5 before truncating. The constructor
+		/// truncates without adding.
+		/// </summary>
+		private void PlaceNeedleEnd()
+		{
+			vertices_[1].X = vertices_[0].X + (int)(AngleMath.Cos(angle_) * length_ + 0.5);
+			vertices_[1].Y = vertices_[0].Y + (int)(AngleMath.Sin(angle_) * length_ + 0.5);
 		}
 
 		[
