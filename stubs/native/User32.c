@@ -23,13 +23,14 @@ int SendMessage(void *window, unsigned int message, uintptr_t wParam, intptr_t l
   return message == WM_SETREDRAW ? 0 : -1;
 }
 
-/* The deepest window under a screen point. */
+/* The deepest window under a screen point. X11 coordinates are 16 bits wide, so a point beyond
+ * them lies on no window. */
 void *WindowFromPoint(POINT point)
 {
   Display *dpy = connection();
   Window root, from, child;
   int px, py;
-  if (!dpy) return 0;
+  if (!dpy || point.x != (short)point.x || point.y != (short)point.y) return 0;
   root = from = DefaultRootWindow(dpy);
   while (XTranslateCoordinates(dpy, root, from, point.x, point.y, &px, &py, &child) && child)
     from = child;
@@ -37,7 +38,7 @@ void *WindowFromPoint(POINT point)
 }
 
 /* Moves and sizes an X11 window; the flags keep position (2) and stacking order (4). */
-unsigned char SetWindowPos(void *window, void *after, int x, int y, int width, int height, unsigned int flags)
+int SetWindowPos(void *window, void *after, int x, int y, int width, int height, unsigned int flags)
 {
   Display *dpy = connection();
   (void)after;

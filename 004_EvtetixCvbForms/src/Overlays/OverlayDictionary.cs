@@ -170,8 +170,8 @@ namespace Evtetix.Cvb.Forms.Overlays
                 try
                 {
                     // The GUID string is also the name of the plugin's subkey under the same base
-                    // key.
-                    RegistryKey rkPlugin = rkBase.OpenSubKey(strGUID);
+                    // key. The subkey is closed when this block is left, also by an exception.
+                    using RegistryKey rkPlugin = rkBase.OpenSubKey(strGUID);
                     // A missing subkey becomes an exception so that the catch below skips it like
                     // any other malformed entry.
                     if (rkPlugin == null) throw new NullReferenceException();
@@ -195,6 +195,7 @@ namespace Evtetix.Cvb.Forms.Overlays
                     continue;
                 }
             }
+            rkBase.Close();
         }
 
         #region IDictionary<string, OverlayPluginInfo> Members

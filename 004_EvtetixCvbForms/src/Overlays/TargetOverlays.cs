@@ -102,8 +102,7 @@ namespace Evtetix.Cvb.Forms.Overlays
                 if (value == count_)
                     return;
 
-                // Zero passes this check even though the message text says "> 0".
-                if (value < 0)
+                if (value <= 0)
                     throw new ArgumentException(string.Format(Messages.UnsupportedValue, value, "> 0"));
 
                 count_ = value;

@@ -59,8 +59,10 @@ namespace Evtetix.Cvb.Forms.VisualTools
       Point2Dd corner1 = new Point2Dd(-DragHandleSize, DragHandleSize * 0.5);
       Point2Dd sideO = new Point2Dd(clientVertices[1].X - clientVertices[0].X, clientVertices[1].Y - clientVertices[0].Y);
       Point2Dd sideV = new Point2Dd(clientVertices[2].X - clientVertices[0].X, clientVertices[2].Y - clientVertices[0].Y);
-      // A zero-length side gives an infinite scale factor here, so the arrow points become NaN
-      // when two vertices coincide.
+      // A zero-length side has no direction for an arrow head, so none is drawn while two
+      // vertices coincide.
+      if (sideO.Length == 0.0 || sideV.Length == 0.0)
+        return;
       Point2Dd unitO = (1.0 / sideO.Length) * sideO;
       Point2Dd unitV = (1.0 / sideV.Length) * sideV;
       // The axes are swapped in the second matrix so the same two corners also give an arrow head

@@ -171,10 +171,10 @@ namespace Evtetix.Cvb
     #endregion API Delcaration
 
     /// <summary>
-    /// The native BOOL result is marshalled as one byte; true means the window was repositioned.
+    /// The native four-byte BOOL result; true means the window was repositioned.
     /// </summary>
     [DllImport("User32.dll", EntryPoint = "SetWindowPos")]
-    [return: MarshalAs(UnmanagedType.U1)]
+    [return: MarshalAs(UnmanagedType.Bool)]
     public static extern bool SetWindowPos(IntPtr hWnd, IntPtr hWndInsertAfter, int x, int y, int width, int height, SetWindowPosFlags flags);
   }
 }
