@@ -61,6 +61,11 @@ namespace Evtetix.Cvb.Forms.Tests
                     Assert.Equal(0, f.Display.ZoomFactor);
                     Assert.Equal(Area2D.Empty, f.Display.SelectedArea2D);
                     Assert.Equal(new Point(-1, -1), f.Display.ZoomCenter);
+
+                    // A display disposed with its image attached no longer hears from it.
+                    f.Display.Image = second;
+                    f.Display.Dispose();
+                    second.NotifyPixelContentChanged();
                 }
             });
         }
@@ -134,7 +139,8 @@ namespace Evtetix.Cvb.Forms.Tests
         {
             var screen = f.Display.PointToScreen(new Point(100, 75));
             var wParam = (IntPtr)((delta << 16) | (control ? 0x0008 : 0));
-            f.Send(0x020A, wParam, (IntPtr)((screen.Y << 16) | screen.X));
+            // The point's two words as Windows packs them, which a 64-bit LParam holds unsigned.
+            f.Send(0x020A, wParam, (IntPtr)(long)(uint)((screen.Y << 16) | (screen.X & 0xFFFF)));
         }
 
         [Fact]
@@ -155,6 +161,17 @@ namespace Evtetix.Cvb.Forms.Tests
                     Wheel(f, -120, false);
                     Wheel(f, -120, false);
                     Assert.Equal(f.Display.PanoramaZoomFactor, f.Display.ZoomFactor);
+
+                    // A panorama (1.7) more than half a step below the next entry (2) keeps that entry.
+                    f.Display.ClientRectUsage = 0.85;
+                    Wheel(f, 120, true);
+                    Assert.Equal(2.0, f.Display.ZoomFactor, 3);
+
+                    // A display on a monitor left of and above the primary one has negative screen points.
+                    f.Form.Location = new Point(-150, -100);
+                    Ui.Pump();
+                    Wheel(f, 120, true);
+                    Assert.Equal(2.5198, f.Display.ZoomFactor, 3);
 
                     f.Display.ZoomFactor = 64;
                     Wheel(f, 120, false);

@@ -119,6 +119,12 @@ namespace Evtetix.Cvb.Forms.Tests
 
                     map.Dispose();
                     Assert.Throws<ObjectDisposedException>(() => f.Grid.NodeMap = map);
+
+                    // Once its window is gone the grid keeps settings to itself.
+                    f.Form.Dispose();
+                    f.Grid.MaxVisibility = MaxVisibility.Guru;
+                    f.Grid.PollingEnabled = true;
+                    Assert.Equal(-1, f.Grid.SelectedIndex);
                 }
             });
         }

@@ -191,6 +191,13 @@ namespace Evtetix.Cvb.Forms.Tests
                     var overlay = new ImageOverlay("image", true, new Point(5, 5), new Size(10, 10), image);
                     Assert.Throws<ArgumentNullException>(() => overlay.Image = null);
                     Assert.Same(image, overlay.Image);
+
+                    // A text moved before it is on a display is shown where it was moved to.
+                    var text = new TextOverlay("text", true, Color.Red, new Point(20, 20), new Font(FontFamily.GenericSansSerif, 10), true, 0.0);
+                    text.Location = new Point(30, 25);
+                    f.Display.Overlays.Add(text);
+                    Renderer.DisplayObjectPosition(f.Native, 2, 0, out x, out y);
+                    Assert.Equal(new Point(30, 25), new Point(x, y));
                 }
             });
         }
@@ -260,7 +267,7 @@ namespace Evtetix.Cvb.Forms.Tests
                 using (var f = new DisplayForm(image))
                 {
                     var label = new DisplayLabel("label", true, Color.Red, new Point(3, 4));
-                    Assert.Equal(Point.Empty, label.Location);
+                    Assert.Equal(new Point(3, 4), new DisplayLabel(label).Location);
                     f.Display.Overlays.Add(label);
                     Assert.Equal(new Point(3, 4), label.Location);
                     label.Location = new Point(8, 9);

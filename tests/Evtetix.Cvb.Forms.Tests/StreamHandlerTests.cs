@@ -67,14 +67,22 @@ namespace Evtetix.Cvb.Forms.Tests
                 handler.Stop();
                 events.Clear();
                 handler.LoopIndexedStreams = true;
+                // An async handler that resumes on the UI context after an await gets to do so.
+                var resumed = 0;
+                handler.NewImageAsync += async (s, e) =>
+                {
+                    await Task.Yield();
+                    ++resumed;
+                };
                 handler.Start();
-                PumpUntil(() => events.Count >= 8);
+                PumpUntil(() => events.Count >= 8 && resumed > 0);
                 handler.Stop();
                 PumpFor(50);
                 var count = events.Count;
                 PumpFor(100);
                 Assert.Equal(count, events.Count);
                 Assert.True(count >= 8);
+                Assert.True(resumed > 0);
             });
         }
 

@@ -85,6 +85,13 @@ namespace Evtetix.Cvb.Forms.Tests
                     Assert.True(Renderer.GetDisplayUserObjectNumVertices(f.Native, 0, out var count));
                     Assert.Equal(4, count);
 
+                    // A copy of an overlay that is not on a display yet has its vertices and centre.
+                    var copy = new UserOverlay(new UserOverlay("copy", true, false, Color.Red, true, new[] { new Point(1, 2), new Point(5, 2) }, null));
+                    f.Display.Overlays.Add(copy);
+                    Assert.Equal(new[] { new Point(1, 2), new Point(5, 2) }, copy.Vertices);
+                    Assert.True(Renderer.GetDisplayUserObjectNumVertices(f.Native, 1, out count));
+                    Assert.Equal(3, count);
+
                     var raised = new List<string>();
                     f.Display.UserOverlayClicked += (s, e) => raised.Add("clicked " + e.Overlay.Text);
                     f.Display.UserOverlayDrag += (s, e) => raised.Add("drag");
@@ -228,6 +235,12 @@ namespace Evtetix.Cvb.Forms.Tests
                         new[] { new Point(10, 10), new Point(10, 30), new Point(20, 10) },
                     }[handle];
                     Assert.Equal(expected, tool.Vertices.Take(3).ToArray());
+                    // A side handle dropped on the first corner has no direction; the other corner stays.
+                    if (handle > 0)
+                    {
+                        Drag(f, handle, expected[0], true);
+                        Assert.Equal(expected[3 - handle], tool.Vertices[3 - handle]);
+                    }
                 }
             });
         }

@@ -8,14 +8,15 @@ namespace Evtetix.Cvb.Forms.Components
     {
         /// <summary>
         /// Select is lazy, so each handler is started only after the previous handler's task has
-        /// completed.
+        /// completed. The tasks are awaited, not waited on, so a handler that resumes on the
+        /// calling thread's context can do so.
         /// </summary>
-        public static void InvokeAsync<T>(this Func<object, T, Task> handler, object source, T args) where T : EventArgs
+        public static async void InvokeAsync<T>(this Func<object, T, Task> handler, object source, T args) where T : EventArgs
         {
             if (handler == null) return;
             var t = handler.GetInvocationList().Cast<Func<object, T, Task>>().Select(invoker => invoker(source, args));
             foreach (var task in t)
-                task.Wait();
+                await task;
         }
     }
 }

@@ -131,7 +131,8 @@ namespace Evtetix.Cvb.Forms.Components
                 ((IndexedStream)Stream).LoopObservers = LoopIndexedStreams;
             }
             // The observer routes every callback through ContextSendMessage, so handlers run on
-            // the UI context and the stream's thread waits for them.
+            // the UI context and the stream's thread waits for them, for an async handler until
+            // it first awaits.
             _unsubscriber = Stream.Subscribe(new Observer(this, ContextSendMessage));
         }
 
@@ -205,8 +206,8 @@ namespace Evtetix.Cvb.Forms.Components
         /// <param name="exception">The error <see cref="Exception"/>.</param>
         protected virtual void OnErrorAsync(Exception exception)
         {
-            // Returns only after every async handler's task has finished, because InvokeAsync
-            // waits on each one.
+            // Returns once the first async handler awaits; InvokeAsync then starts each further
+            // handler on this context when the previous one's task has finished.
             ErrorAsync?.InvokeAsync(this, new ErrorEventArgs(exception));
         }
 
@@ -274,8 +275,9 @@ namespace Evtetix.Cvb.Forms.Components
             public void OnCompleted()
             {
                 // Completion of the stream ends the subscription from the observer side, as Stop
-                // does, so the handler is inactive afterwards.
-                Parent.Stop();
+                // does, so the handler is inactive afterwards. It runs on the UI context, so it
+                // cannot race a Stop there, nor come before Start has stored the subscription.
+                SendMessage(() => Parent.Stop());
             }
 
             public void OnError(Exception error)

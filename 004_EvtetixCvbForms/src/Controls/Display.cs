@@ -171,6 +171,10 @@ namespace Evtetix.Cvb.Forms.Controls
             if (!(this.handle_ == null || this.handle_.IsInvalid))
                 this.handle_.Dispose();
 
+            // An attached image must no longer reach the disposed control.
+            if (disposing && this.image_ != null)
+                this.image_.PixelContentChanged -= this.Image_ImageDataUpdated;
+
             if (disposing && (this.components != null))
                 this.components.Dispose();
 
@@ -947,10 +951,11 @@ namespace Evtetix.Cvb.Forms.Controls
 
         private static Point LParamToPoint(IntPtr lParam)
         {
-            // Splits LParam into the low word as X and the high word as Y. The low word is masked,
-            // so it never goes negative; the high word is shifted arithmetically after masking.
-            // Example: 0x00C80064 gives (100, 200).
-            return new Point(((int) lParam) & 0xFFFF, (((int) lParam) & unchecked((int) 0xFFFF0000)) >> 16);
+            // Splits LParam into the low word as X and the high word as Y, both signed, as screen
+            // points left of or above the primary monitor are negative. LParam is read as 64 bits,
+            // where such a point does not fit an int, and the high word is shifted arithmetically
+            // after masking. Example: 0x00C80064 gives (100, 200).
+            return new Point((short) (lParam.ToInt64() & 0xFFFF), (((int) lParam.ToInt64()) & unchecked((int) 0xFFFF0000)) >> 16);
         }
 
         private void HandleMouseWheel(Point pos, short delta, short keyState)
@@ -1027,12 +1032,12 @@ namespace Evtetix.Cvb.Forms.Controls
 
                     // remove values from table if they are to close to the panorama zoom
                     // (less than 1/2 step)
-                    var lastZoomStep = values[values.Count - 1]*ZOOMFACTORSTEPMIN;
+                    var lastZoomStep = values[values.Count - 1]/ZOOMFACTORSTEPMIN;
                     // Drops the last regular step when the panorama factor lies within half a step
                     // below it. Example: if the last step is 1.0 and the panorama factor is 0.95,
-                    // then 0.95 ≤ 1.0/1.1225 is false and 1.0 is kept. A panorama factor of 0.85
-                    // would be at or below 0.891, so 1.0 would be removed.
-                    if (panoramaZoomFactor <= lastZoomStep)
+                    // then 0.95 ≥ 1.0/1.1225 is true and 1.0 is removed. A panorama factor of 0.85
+                    // is below 0.891, so 1.0 would be kept.
+                    if (panoramaZoomFactor >= lastZoomStep)
                         values.RemoveAt(values.Count - 1);
 
                     // The panorama factor is always the last, smallest entry. Callers compare

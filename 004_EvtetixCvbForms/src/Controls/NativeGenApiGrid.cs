@@ -80,7 +80,7 @@ namespace Evtetix.Cvb.Forms.Controls
         /// </summary>
         public bool IsDisposed => _gridHandle != null && _gridHandle.IsClosed;
 
-        private bool IsReady => _gridHandle != null;
+        private bool IsReady => _gridHandle != null && !_gridHandle.IsClosed;
 
         public int DescriptionSplitterPos
         {

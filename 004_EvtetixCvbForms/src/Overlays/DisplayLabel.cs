@@ -85,9 +85,9 @@ namespace Evtetix.Cvb.Forms.Overlays
 		{
 			get
 			{
-				// An unconnected label reports Point.Empty, not the stored location_.
+				// An unconnected label reports the stored location_.
 				if (Parent == null)
-					return Point.Empty;
+					return location_;
 
 				int x, y;
 				if (!DisplayLib.DisplayLabelPosition(Parent.handle_.NativeHandle, DisplayID, out x, out y))

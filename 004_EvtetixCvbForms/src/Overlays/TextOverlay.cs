@@ -172,9 +172,9 @@ namespace Evtetix.Cvb.Forms.Overlays
 
             base.DestroyAndCreatePropertyChanged();
 
-            // This overlay refreshes the display itself unless manual refresh is on; Parent must
-            // be set when this runs.
-            if (!Parent.ManualOverlayRefresh)
+            // This overlay refreshes the display itself unless manual refresh is on; an
+            // unconnected overlay has no display to refresh.
+            if (Parent != null && !Parent.ManualOverlayRefresh)
                 Parent.Refresh();
         }
 

@@ -95,13 +95,15 @@ namespace Evtetix.Cvb.Forms.Overlays
         }
 
         /// <summary>
-        /// The copy constructor takes neither the center vertex flag nor the cursors, and reads
-        /// Vertices, which is null when the source is not connected to a display.
+        /// The copy constructor takes the stored vertices, the center vertex flag and the cursors,
+        /// whether or not the source is connected to a display.
         /// </summary>
         public UserOverlay(UserOverlay obj) : base(obj.Text, obj.IsDragable, obj.Color, obj.Tag)
         {
-            vertices_ = obj.Vertices;
+            vertices_ = obj.vertices_;
             xorPaint_ = obj.XORPaint;
+            addCenterVertex_ = obj.addCenterVertex_;
+            cursors_ = (Cursor[])obj.cursors_?.Clone();
         }
 
         /// <summary>Called by the display after connecting the overlay.</summary>

@@ -95,7 +95,9 @@ namespace Evtetix.Cvb.Forms.VisualTools
           u2 = new Point2Dd(new Point2D(previousVertices_[2].X - previousVertices_[0].X, previousVertices_[2].Y - previousVertices_[0].Y)); // vector 1-3
           // l keeps the old length of edge 0-2 along the new perpendicular. For example, u1=(20,0)
           // with an old edge 0-2 of length 10 gives l=0.5 and P2 = P0 + (0,-10). A zero-length u1
-          // makes l infinite.
+          // has no perpendicular, so P2 stays where it was.
+          if (u1.Length == 0.0)
+            break;
           double l = u2.Length / u1.Length;
           // Rotates u1 by (x,y) to (y,-x) and rounds to the nearest pixel.
           args.Vertices[2].X = args.Vertices[0].X + (int)System.Math.Floor(u1.Y * l + 0.5);
@@ -104,6 +106,8 @@ namespace Evtetix.Cvb.Forms.VisualTools
         case 2: // Keep corner 3, change corner 2 such that corner 2-3 is orthogonal
           u1 = new Point2Dd(new Point2D(previousVertices_[1].X - previousVertices_[0].X, previousVertices_[1].Y - previousVertices_[0].Y)); // vector 1-2
           u2 = new Point2Dd(new Point2D(args.Vertices[2].X - args.Vertices[0].X, args.Vertices[2].Y - args.Vertices[0].Y)); // vector 1-3
+          if (u2.Length == 0.0)
+            break;
           double l2 = u1.Length / u2.Length;
           // Rotates by (x,y) to (-y,x), the inverse of case 1, so P1 stays on the same side of P2.
           args.Vertices[1].X = args.Vertices[0].X - (int)System.Math.Floor(u2.Y * l2 + 0.5);
