@@ -48,7 +48,7 @@ namespace AxCVRINGBUFFERLib
         {
             try
             {
-                this.ocx = (object)this.GetOcx();
+                this.ocx = this.GetOcx();
             }
             catch (Exception)
             {

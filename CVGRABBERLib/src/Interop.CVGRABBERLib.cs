@@ -115,13 +115,13 @@ using System.Runtime.InteropServices;
     [System.Runtime.InteropServices.CoClassAttribute(typeof(CVgrabberClass))]
     [System.Runtime.InteropServices.GuidAttribute("4FC36255-4B46-11D3-9912-0060082C35E6")]
     [System.Runtime.InteropServices.InterfaceTypeAttribute(ComInterfaceType.InterfaceIsIDispatch)]
-    [System.Runtime.InteropServices.TypeLibTypeAttribute(((short)(4160)))]
+    [System.Runtime.InteropServices.TypeLibTypeAttribute((short)4160)]
     public interface CVgrabber : _DCVgrabber {
     }
     
     [System.Runtime.InteropServices.ComImportAttribute()]
     [System.Runtime.InteropServices.GuidAttribute("4FC36257-4B46-11D3-9912-0060082C35E6")]
-    [System.Runtime.InteropServices.TypeLibTypeAttribute(((short)(34)))]
+    [System.Runtime.InteropServices.TypeLibTypeAttribute((short)34)]
     [System.Runtime.InteropServices.ClassInterfaceAttribute(ClassInterfaceType.None)]
     [System.Runtime.InteropServices.ComSourceInterfacesAttribute("CVGRABBERLib._DCVgrabberEvents\0\0")]
     public class CVgrabberClass : _DCVgrabber, CVgrabber, _DCVgrabberEvents_Event {
@@ -130,7 +130,7 @@ using System.Runtime.InteropServices;
         /// TriggerID is passed to the control unchanged, and the bool result reports whether the
         /// trigger was issued.
         /// </summary>
-        [System.Runtime.InteropServices.DispIdAttribute(((int)(23)))]
+        [System.Runtime.InteropServices.DispIdAttribute(23)]
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.PreserveSig | System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
         public virtual extern bool GenerateSoftwareTrigger(int TriggerID);
         
@@ -139,7 +139,7 @@ using System.Runtime.InteropServices;
         /// written back, and with a set or validate they are read. The bool result tells the caller
         /// whether the control accepted the call.
         /// </summary>
-        [System.Runtime.InteropServices.DispIdAttribute(((int)(24)))]
+        [System.Runtime.InteropServices.DispIdAttribute(24)]
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.PreserveSig | System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
         public virtual extern bool ImageSize(ImageRectCommand ImageRectCommand, ref int Width, ref int Height);
         
@@ -147,7 +147,7 @@ using System.Runtime.InteropServices;
         /// Offsets follow the same command rules as ImageSize, and both are passed by reference for
         /// the same reason.
         /// </summary>
-        [System.Runtime.InteropServices.DispIdAttribute(((int)(25)))]
+        [System.Runtime.InteropServices.DispIdAttribute(25)]
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.PreserveSig | System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
         public virtual extern bool ImageOffset(ImageRectCommand ImageRectCommand, ref int OffsetX, ref int OffsetY);
         
@@ -155,7 +155,7 @@ using System.Runtime.InteropServices;
         /// Both string arguments are marshalled in as BSTRs. CommandAnswerSize is passed by
         /// reference, so the control can write a size back into it.
         /// </summary>
-        [System.Runtime.InteropServices.DispIdAttribute(((int)(26)))]
+        [System.Runtime.InteropServices.DispIdAttribute(26)]
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.PreserveSig | System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
         public virtual extern bool SendStringCommand(int CommandID, [System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.BStr)] string CommandParameter, [System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.BStr)] string CommandAnswer, ref int CommandAnswerSize);
         
@@ -164,7 +164,7 @@ using System.Runtime.InteropServices;
         /// separate arguments, and the answer size is by reference so the control can report how
         /// much it wrote.
         /// </summary>
-        [System.Runtime.InteropServices.DispIdAttribute(((int)(27)))]
+        [System.Runtime.InteropServices.DispIdAttribute(27)]
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.PreserveSig | System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
         public virtual extern bool SendBinaryCommand(int CommandID, ref int CommandParameter, int CommandParameterSize, ref int CommandAnswer, ref int CommandAnswerSize);
         
@@ -172,7 +172,7 @@ using System.Runtime.InteropServices;
         /// The result comes back as a BSTR, which the marshaller converts to a managed string.
         /// Which operation is carried out depends on the DcOperation value passed in.
         /// </summary>
-        [System.Runtime.InteropServices.DispIdAttribute(((int)(28)))]
+        [System.Runtime.InteropServices.DispIdAttribute(28)]
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.PreserveSig | System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
         [return: System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.BStr)]
         public virtual extern string SendStringCommandEx(int CommandID, DcOperation CommandOperation, [System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.BStr)] string CommandParameter);
@@ -207,7 +207,7 @@ using System.Runtime.InteropServices;
     }
     
     [System.Runtime.InteropServices.GuidAttribute("4FC3625D-4B46-11D3-9912-0060082C35E6")]
-    [System.Runtime.InteropServices.TypeLibTypeAttribute(((short)(0)))]
+    [System.Runtime.InteropServices.TypeLibTypeAttribute((short)0)]
     [System.Runtime.InteropServices.ComEventInterfaceAttribute(typeof(_DCVgrabberEvents), typeof(_DCVgrabberEvents_EventProvider))]
     public interface _DCVgrabberEvents_Event {
         
@@ -427,7 +427,7 @@ using System.Runtime.InteropServices;
     [System.Runtime.InteropServices.ComImportAttribute()]
     [System.Runtime.InteropServices.InterfaceTypeAttribute(ComInterfaceType.InterfaceIsIDispatch)]
     [System.Runtime.InteropServices.GuidAttribute("4FC36255-4B46-11D3-9912-0060082C35E6")]
-    [System.Runtime.InteropServices.TypeLibTypeAttribute(((short)(4112)))]
+    [System.Runtime.InteropServices.TypeLibTypeAttribute((short)4112)]
     public interface _DCVgrabber {
         
         [System.Runtime.InteropServices.DispIdAttribute(23)]

@@ -28,7 +28,7 @@ namespace CVGRABBERLib
 			System.Runtime.InteropServices.ComTypes.IConnectionPoint pCP = null;
 			Guid tmp_guid = new System.Guid(new byte[]  {86,98,195,79,70,75,211,17,153,18,0,96,8,44,53,230} );
 			this.m_ConnectionPointContainer.FindConnectionPoint(ref tmp_guid, out pCP);
-			this.m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint) pCP;
+			this.m_ConnectionPoint = pCP;
 			this.m_aEventSinkHelpers = new System.Collections.ArrayList();
 		}
 	

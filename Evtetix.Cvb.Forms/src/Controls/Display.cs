@@ -90,19 +90,19 @@ namespace Evtetix.Cvb.Forms.Controls
         private bool redrawSuppressed_;
         private readonly Overlays.OverlayList overlays_;
         private LeftMouseButtonPaintMode paintMode_;
-        private MouseWheelMode mouseWheelMode_ = MouseWheelMode.Zoom;
+        private MouseWheelMode mouseWheelMode_ = MouseWheelModeDefault;
         private bool showRuler_;
         private bool showScrollbars_;
         private bool showImageSize_;
         private bool showZoomFactor_;
         private bool showCursorPosition_;
         private bool showGrayValue_;
-        private CoordinateDisplayStyle coordinateDisplayStyle_ = CoordinateDisplayStyle.None;
+        private CoordinateDisplayStyle coordinateDisplayStyle_ = CoordinateStyleDefault;
         private string statusLineText_ = string.Empty;
-        private StatusLineStyle statusLine_ = StatusLineStyle.Auto;
+        private StatusLineStyle statusLine_ = StatusLineStyleDefault;
         private Area2D selectedArea2D_;
-        private double gain_ = 1.0;
-        private BevelStyle bevels_ = BevelStyle.Both;
+        private double gain_ = GainDefault;
+        private BevelStyle bevels_ = BevelStyleDefault;
         private RightMouseButtonMode rightButtonMode_;
         private LeftMouseButtonMode leftButtonMode_;
         private int offset_;
@@ -158,7 +158,6 @@ namespace Evtetix.Cvb.Forms.Controls
             this.HighBitScaleMode = HighBitScaleMode.AutoScale;
             this.LeftMouseButtonBehaviour = LeftMouseButtonMode.Pan;
             this.RedrawOnPixelContentChanged = true;
-            return;
         }
 
         /// <summary>
@@ -173,7 +172,7 @@ namespace Evtetix.Cvb.Forms.Controls
 
             // An attached image must no longer reach the disposed control.
             if (disposing && this.image_ != null)
-                this.image_.PixelContentChanged -= this.Image_ImageDataUpdated;
+                this.image_.PixelContentChanged -= this.Image_PixelContentChanged;
 
             if (disposing && (this.components != null))
                 this.components.Dispose();
@@ -187,7 +186,7 @@ namespace Evtetix.Cvb.Forms.Controls
         /// if supported, mouse wheel scrolling can either zoom (ManualZoom) or trigger stepping through the acquisition buffers
         /// </summary>
         [Category("Display")]
-        [DefaultValue(MouseWheelMode.Zoom)]
+        [DefaultValue(MouseWheelModeDefault)]
         [Description("Specifies how mouse wheel movements are being interpreted by the display.")]
         public MouseWheelMode MouseWheelMode
         {
@@ -388,7 +387,7 @@ namespace Evtetix.Cvb.Forms.Controls
         /// Toggle the painting of the image coordinate system tripod.
         /// </summary>
         [Category("Display")]
-        [DefaultValue(CoordinateDisplayStyle.None)]
+        [DefaultValue(CoordinateStyleDefault)]
         [Description("Controls the way the coordinate system is being displayed when Left button mode is in 'DefineOrigin'.")]
         public CoordinateDisplayStyle CoordinateDisplayStyle
         {
@@ -540,7 +539,7 @@ namespace Evtetix.Cvb.Forms.Controls
             get; set;
         }
 
-        private void Image_ImageDataUpdated(object sender, RectEventArgs e)
+        private void Image_PixelContentChanged(object sender, RectEventArgs e)
         {
             // The event may be raised on a worker thread, so the repaint is posted to the UI
             // thread. BeginInvoke requires the window handle to exist.
@@ -695,7 +694,7 @@ namespace Evtetix.Cvb.Forms.Controls
         /// Status line style with several options like auto, move, empty, etc. 
         /// </summary>
         [Category("Status Line")]
-        [DefaultValue(StatusLineStyle.Auto)]
+        [DefaultValue(StatusLineStyleDefault)]
         [Description("Select the way the Display uses its status line (Show, Hide, Auto, MouseOver).")]
         public StatusLineStyle StatusLine
         {
@@ -890,7 +889,7 @@ namespace Evtetix.Cvb.Forms.Controls
                 // Unsubscribes from the old image before replacing it, so a detached image can no
                 // longer trigger repaints of this control.
                 if (this.image_ != null)
-                    this.image_.PixelContentChanged -= this.Image_ImageDataUpdated;
+                    this.image_.PixelContentChanged -= this.Image_PixelContentChanged;
 
                 this.image_ = value;
 
@@ -908,7 +907,7 @@ namespace Evtetix.Cvb.Forms.Controls
                     // ReSharper restore EmptyGeneralCatchClause
                     {}
                     
-                    value.PixelContentChanged += this.Image_ImageDataUpdated;
+                    value.PixelContentChanged += this.Image_PixelContentChanged;
                 }
                 else
                     this.selectedArea2D_ = Area2D.Empty;
@@ -1226,11 +1225,11 @@ namespace Evtetix.Cvb.Forms.Controls
             // IDs are taken from a stack that always holds at least one entry. When the last free
             // ID is popped, the next higher one is pushed, so IDs handed back are reused first and
             // fresh IDs count up from 0.
-            var num = this.availableOverlayIDs_.Pop();
+            var id = this.availableOverlayIDs_.Pop();
             if (this.availableOverlayIDs_.Count == 0)
-                this.availableOverlayIDs_.Push(num + 1);
+                this.availableOverlayIDs_.Push(id + 1);
 
-            return num;
+            return id;
         }
 
         internal void HandBackDisplayObjectID(int id)
@@ -1694,11 +1693,11 @@ namespace Evtetix.Cvb.Forms.Controls
 
         private void OnOverlayMouseOver(MouseOverData data)
         {
-            int num;
-            DisplayLib.GetDisplayUserObjectNumVertices(this.handle_.NativeHandle, data.ID, out num);
+            int numVertices;
+            DisplayLib.GetDisplayUserObjectNumVertices(this.handle_.NativeHandle, data.ID, out numVertices);
             // A drag handle index at or beyond the object's vertex count (for objects with more
             // than one vertex) is reported as -1, meaning no handle.
-            if (num > 1 && data.DragHandle >= num)
+            if (numVertices > 1 && data.DragHandle >= numVertices)
                 data.DragHandle = -1;
 
             var overlay = this.overlays_.GetByID(data.ID);

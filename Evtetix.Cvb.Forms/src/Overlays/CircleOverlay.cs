@@ -94,8 +94,8 @@ namespace Evtetix.Cvb.Forms.Overlays
 			// Example: center (0,0) and perimeter (3,4) give 5.
 			get
 			{
-				double cx = (double)(vertices_[0].X - vertices_[1].X);
-				double cy = (double)(vertices_[0].Y - vertices_[1].Y);
+				double cx = vertices_[0].X - vertices_[1].X;
+				double cy = vertices_[0].Y - vertices_[1].Y;
 
 				return Math.Sqrt(cx * cx + cy * cy);
 			}

@@ -75,7 +75,7 @@ namespace Evtetix.Cvb.Forms.Overlays
             if (dispObject == null) throw new ArgumentNullException();
 
             // add to list first
-            objList_.Add((dispObject as TObj));
+            objList_.Add(dispObject);
 
             // add overlay afterwards
             dispObject.OnConnectToDisplay(parent_);
@@ -264,7 +264,7 @@ namespace Evtetix.Cvb.Forms.Overlays
             if(dispObject == null) throw new ArgumentNullException();
 
             // add to list first
-            objList_.Insert(index, (dispObject as TObj));
+            objList_.Insert(index, dispObject);
 
             // add overlay afterwards
             dispObject.OnConnectToDisplay(parent_);

@@ -10,6 +10,6 @@ namespace Evtetix.Cvb.Forms.Overlays
     /// </summary>
     class UserObjectImpl : UserObjectBase
     {
-        internal UserObjectImpl(nint display, string text, bool canDrag, bool xorPaint, int ID, bool addCenterVertex, Point[] vertices, Cursor[] cursors) : base(display, text, canDrag, xorPaint, ID, addCenterVertex, vertices, cursors) { }
+        internal UserObjectImpl(IntPtr display, string text, bool canDrag, bool xorPaint, int ID, bool addCenterVertex, Point[] vertices, Cursor[] cursors) : base(display, text, canDrag, xorPaint, ID, addCenterVertex, vertices, cursors) { }
     }
 }

@@ -77,10 +77,9 @@ namespace Evtetix.Cvb.Forms.VisualTools
       if (!(args.Dragging && (args.DragHandlesInUse == DragHandlesInUse.One)))
         return;
 
-      int c = args.DragHandle;
       Point2Dd u1;
       Point2Dd u2;
-      switch (c)
+      switch (args.DragHandle)
       {
         // For example, with previous P0(10,10) and P1(30,10), moving P0 to (15,12) puts P1 at
         // (35,12).
