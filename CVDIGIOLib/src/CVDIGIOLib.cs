@@ -140,26 +140,26 @@ namespace CVDIGIOLib
         /// or fails.
         /// </summary>
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
-        [DispId(0x10)]
+        [DispId(16)]
         public virtual extern bool DWORDListenerDestroy(long DWORDListener);
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
-        [DispId(0x11)]
+        [DispId(17)]
         public virtual extern bool DWORDListenerStart(long DWORDListener);
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
-        [DispId(0x12)]
+        [DispId(18)]
         public virtual extern bool DWORDListenerStop(long DWORDListener);
         /// <summary>
         /// Returns a handle that BitTogglerStart and BitTogglerDestroy take as input; no stop call
         /// is declared for togglers.
         /// </summary>
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
-        [DispId(0x13)]
+        [DispId(19)]
         public virtual extern long BitTogglerCreate(int Port, int Delay);
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(20)]
         public virtual extern bool BitTogglerDestroy(long BitToggler);
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
-        [DispId(0x15)]
+        [DispId(21)]
         public virtual extern bool BitTogglerStart(long BitToggler);
         /// <summary>
         /// DispId -552 is the standard OLE dispatch id for an About box, so the control's host can
@@ -281,22 +281,22 @@ namespace CVDIGIOLib
         [DispId(15)]
         long DWORDListenerCreate(int Port, int Value, int Delay);
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
-        [DispId(0x10)]
+        [DispId(16)]
         bool DWORDListenerDestroy(long DWORDListener);
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
-        [DispId(0x11)]
+        [DispId(17)]
         bool DWORDListenerStart(long DWORDListener);
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
-        [DispId(0x12)]
+        [DispId(18)]
         bool DWORDListenerStop(long DWORDListener);
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
-        [DispId(0x13)]
+        [DispId(19)]
         long BitTogglerCreate(int Port, int Delay);
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(20)]
         bool BitTogglerDestroy(long BitToggler);
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
-        [DispId(0x15)]
+        [DispId(21)]
         bool BitTogglerStart(long BitToggler);
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(-552)]
