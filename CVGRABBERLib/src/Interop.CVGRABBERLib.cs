@@ -41,27 +41,27 @@ using System.Runtime.InteropServices;
             }
         }
         
-        public void CVCError(ErrorCode a, string b, ref bool c) {
+        public void CVCError(ErrorCode errorCode, string errorString, ref bool continueProcessing) {
             if ((this.m_CVCErrorDelegate != null)) {
                 // Cancel is passed by reference, so a handler that sets it changes the value the
                 // control reads after the call. The VARIANT_BOOL marshalling on the delegate
                 // carries this in both directions.
-                this.m_CVCErrorDelegate(a, b, ref c);
+                this.m_CVCErrorDelegate(errorCode, errorString, ref continueProcessing);
             }
         }
         
-        public void ImagePropertyChanged(ImagePropertyChangedReason a, ref ImagePropertyChangedAnswer b, int c, int d) {
+        public void ImagePropertyChanged(ImagePropertyChangedReason reasonForCall, ref ImagePropertyChangedAnswer answer, int reserved1, int reserved2) {
             if ((this.m_ImagePropertyChangedDelegate != null)) {
                 // The answer is passed by reference so a handler can reply with
                 // IMAGEPROPCHANGE_ANSWER_CANCEL. If no handler is attached, the control gets back
                 // the value it sent.
-                this.m_ImagePropertyChangedDelegate(a, ref b, c, d);
+                this.m_ImagePropertyChangedDelegate(reasonForCall, ref answer, reserved1, reserved2);
             }
         }
         
-        public void ImageNotification(int a, ref int b) {
+        public void ImageNotification(int eventID, ref int result) {
             if ((this.m_ImageNotificationDelegate != null)) {
-                this.m_ImageNotificationDelegate(a, ref b);
+                this.m_ImageNotificationDelegate(eventID, ref result);
             }
         }
         
@@ -70,27 +70,27 @@ using System.Runtime.InteropServices;
         /// intact. The last by-ref int is returned to the control just as it is in the other
         /// notification handlers.
         /// </summary>
-        public void ImageNotificationInteger(int a, long b, ref int c) {
+        public void ImageNotificationInteger(int eventID, long data, ref int result) {
             if ((this.m_ImageNotificationIntegerDelegate != null)) {
-                this.m_ImageNotificationIntegerDelegate(a, b, ref c);
+                this.m_ImageNotificationIntegerDelegate(eventID, data, ref result);
             }
         }
         
-        public void ImageNotificationFloat(int a, double b, ref int c) {
+        public void ImageNotificationFloat(int eventID, double data, ref int result) {
             if ((this.m_ImageNotificationFloatDelegate != null)) {
-                this.m_ImageNotificationFloatDelegate(a, b, ref c);
+                this.m_ImageNotificationFloatDelegate(eventID, data, ref result);
             }
         }
         
-        public void ImageNotificationString(int a, string b, ref int c) {
+        public void ImageNotificationString(int eventID, string data, ref int result) {
             if ((this.m_ImageNotificationStringDelegate != null)) {
-                this.m_ImageNotificationStringDelegate(a, b, ref c);
+                this.m_ImageNotificationStringDelegate(eventID, data, ref result);
             }
         }
         
-        public void ImageNotificationBoolean(int a, bool b, ref int c) {
+        public void ImageNotificationBoolean(int eventID, bool data, ref int result) {
             if ((this.m_ImageNotificationBooleanDelegate != null)) {
-                this.m_ImageNotificationBooleanDelegate(a, b, ref c);
+                this.m_ImageNotificationBooleanDelegate(eventID, data, ref result);
             }
         }
         
